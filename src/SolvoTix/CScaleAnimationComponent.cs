@@ -1,0 +1,104 @@
+using UnityEngine;
+
+namespace SolvoTix
+{
+	/// <summary>
+	/// Pulses localScale between the starting scale and pulseScale using LeanTween.
+	/// </summary>
+	public class CScaleAnimationComponent : MonoBehaviour  
+	{
+		[Tooltip("Zda ma probihat i kdyz je timescale nule")]
+		[SerializeField] 
+		bool ignoreTimescale;
+
+		public Vector3 pulseScale = Vector3.one*2f;
+
+		Vector3 defaultScale;
+
+		[SerializeField]
+		float deltaTime = 1f;
+		bool inited = false;
+		/// <summary>
+		/// Counts pulses up; a negative value pulses forever and 0 never starts.
+		/// </summary>
+		public int counter = -1;
+
+		[Tooltip("Zda se ma animace spustit automaticky na startu")]
+		[SerializeField]
+		bool autoActive = true;
+
+		bool active = false;
+
+		public void StartPulse()
+		{
+			this.StartPulse(this.counter);
+		}
+		
+		public void StartPulse(int count)
+		{
+			if(count == 0)
+				return;
+			
+			if(this.active)
+				return;
+			
+			if(!this.inited)
+			{
+				// The starting scale is captured once and used as the return target for every
+				// later pulse.
+				this.defaultScale = this.gameObject.transform.localScale;
+				this.inited = true;
+			}
+			else
+			{
+				this.Reset();
+			}
+			
+			this.counter = count;
+			this.active = true;
+			this.PulseUp();
+		}
+		
+		public void StopPulse()
+		{
+			this.active = false;
+			this.Reset();
+		}
+		
+		void Start () 
+		{
+			if(this.autoActive)
+			{
+				this.StartPulse();
+			}
+		}
+	
+		void PulseUp()
+		{
+			if(!this.active || this.counter == 0)
+				return;
+
+			// With ignoreTimescale the tween keeps running while timeScale is zero.
+			LeanTween.scale(this.gameObject, this.pulseScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).setOnComplete(this.PulseDown).init();
+			if(this.counter > 0) this.counter--;
+		}
+		void PulseDown()
+		{
+			// On the last cycle or after a stop, scale back to the start value and end the loop.
+			if(!this.active || this.counter == 0)
+			{
+				LeanTween.scale(this.gameObject, this.defaultScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).init();
+				this.active = false;
+				LeanTween.scale(this.gameObject, this.defaultScale, deltaTime).setIgnoreTimeScale(true).setIgnoreTimeScale(this.ignoreTimescale).init();
+				return;
+			}
+			
+			LeanTween.scale(this.gameObject, this.defaultScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).setOnComplete(this.PulseUp).init();
+		}
+		public void Reset()
+		{
+			if(!this.inited) return;
+				this.gameObject.transform.localScale = this.defaultScale;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace SolvoTix
+{
+	public class CSoundOnAwakeComponent : MonoBehaviour
+	{
+		[SerializeField]
+		string soundName;
+
+		void Awake()
+		{
+		}
+	}
+}
