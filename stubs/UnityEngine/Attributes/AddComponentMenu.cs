@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine (UnityEngine): the AddComponentMenu attribute.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName)
+		{
+		}
+
+		public AddComponentMenu(string menuName, int order)
+		{
+		}
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine (UnityEngine): AudioClip, a silent clip of some length.
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		[SerializeField]
+		internal float m_Length = 1f;
+
+		internal AudioClip()
+		{
+		}
+
+		public float length
+		{
+			get { return m_Length; }
+		}
+	}
+}

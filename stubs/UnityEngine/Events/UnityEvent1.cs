@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent<T0>, with one argument.
+using System;
+
+namespace UnityEngine.Events
+{
+	[Serializable]
+	public abstract class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (Delegate d in Snapshot())
+				((UnityAction<T0>)d)(arg0);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine (UnityEngine): WaitForEndOfFrame.
+namespace UnityEngine
+{
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+}
