@@ -5,6 +5,7 @@ using RenteNix;
 using UnityEngine;
 using SolvoTix;
 using Libs;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace RenteNix
 {

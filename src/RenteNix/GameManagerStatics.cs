@@ -20,6 +20,8 @@ namespace RenteNix
 
         public static List<int> machinesToAnimate = new List<int>();
 
+        public static bool showAnimWindowInMenu = false;
+
         /// <summary>
         /// Null means no position has been stored yet.
         /// </summary>

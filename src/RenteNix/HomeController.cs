@@ -465,7 +465,7 @@ namespace RenteNix
 
                     var lastFunc = new System.Action(() =>
                     {
-                        GameManagerStatics.lastLevelProgressInfo = new Tuple<MachineInfo, int>
+                        GameManagerStatics.lastLevelProgressInfo = new SolvoTix.Tuple<MachineInfo, int>
                             (actMach.machineInfo, actMach.levelProgress.NumberOfActivePoints);
                     });
 
@@ -488,7 +488,7 @@ namespace RenteNix
             {
                 // This runs right away, while the point animation started above is still playing.
                 // lastFunc overwrites the value again when that animation finishes.
-                GameManagerStatics.lastLevelProgressInfo = new Tuple<MachineInfo, int>(levelForId.machineInfo,
+                GameManagerStatics.lastLevelProgressInfo = new SolvoTix.Tuple<MachineInfo, int>(levelForId.machineInfo,
                     levelForId.levelProgress.NumberOfActivePoints);
             }
 
@@ -637,7 +637,7 @@ namespace RenteNix
             }
 
             tournamentWindow.TournamentsHasWins = numWins;
-            tournamentWindow.RefreshWinNum();
+            tournamentWindow.RefreshWinNum(0);
             RefreshTournamentsWinNumber();
 
         }
@@ -1068,7 +1068,7 @@ namespace RenteNix
                 if (machIcon.levelProgress != null && gm.ActualLevel < machIcon.machineInfo.unlockLevel &&
                     machIcon.levelProgress.HasActivePoints && GameManagerStatics.lastLevelProgressInfo == null)
                 {
-                    GameManagerStatics.lastLevelProgressInfo = new Tuple<MachineInfo, int>(machIcon.machineInfo,
+                    GameManagerStatics.lastLevelProgressInfo = new SolvoTix.Tuple<MachineInfo, int>(machIcon.machineInfo,
                         machIcon.levelProgress.NumberOfActivePoints);
                 }
 
@@ -1092,7 +1092,7 @@ namespace RenteNix
                 world.worldNext.gameObject.SetActive(true);
             }
 
-            world.InitLevelProgress(levelProgressArrow);
+            world.InitLevelProgress(levelProgressArrow, true);
         }
 
         void OnMachinesUp(object obj)

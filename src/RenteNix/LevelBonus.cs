@@ -107,7 +107,7 @@ public class LevelBonus : MonoBehaviourGM {
 
     coinsEffect.startObject = getButton.gameObject;
     coinsEffect.Show(bonusAmount, OnCoinsEfffectEnd);
-    home.AddCredits(bonusAmount);
+    home.AddCredits(bonusAmount, false);
     home.ShowCoinsMegaEffect();
 
     // Saved at once so the claim survives a restart. CheckEnabled reads this per-machine key.

@@ -1,0 +1,21 @@
+using System;
+using System.Diagnostics;
+
+namespace Libs
+{
+	public static class Assert
+	{
+		// Logs an error naming the calling type when a reference (or a destroyed Unity object) is missing.
+		public static void IsAssigned(object obj)
+		{
+			var uo = obj as UnityEngine.Object;
+			if (obj != null && (uo is null || uo != null))
+				return;
+			Type caller = new StackFrame(1).GetMethod().DeclaringType;
+			// Coroutines and lambdas run in compiler-made nested types; report their owner.
+			while (caller != null && caller.Name.StartsWith("<") && caller.DeclaringType != null)
+				caller = caller.DeclaringType;
+			UnityEngine.Debug.LogError("Assert.IsAssigned: a reference is not assigned in " + (caller != null ? caller.Name : "?"));
+		}
+	}
+}

@@ -1,0 +1,14 @@
+namespace RenteNix
+{
+	public enum HighlightMode
+	{
+		rotate,
+		pulse,
+		lightUp,
+		lightUpOriginColor,
+		upDown,
+		leftRight,
+		highlight,
+		shakeRotate
+	}
+}

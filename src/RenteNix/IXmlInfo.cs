@@ -1,0 +1,9 @@
+using System.Xml.Linq;
+
+namespace RenteNix
+{
+	public interface IXmlInfo
+	{
+		void Load(XElement xel);
+	}
+}

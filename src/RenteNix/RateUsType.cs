@@ -1,0 +1,9 @@
+namespace RenteNix
+{
+	public enum RateUsType
+	{
+		normal,
+		challenge,
+		fun
+	}
+}

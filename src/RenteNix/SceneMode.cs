@@ -1,0 +1,8 @@
+namespace RenteNix
+{
+	public enum SceneMode
+	{
+		home,
+		game,
+	}
+}

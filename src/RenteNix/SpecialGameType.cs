@@ -1,0 +1,10 @@
+namespace RenteNix
+{
+	public enum SpecialGameType
+	{
+		none,
+		megaWin,
+		megaWinProgress,
+		multiply,
+	}
+}

@@ -1,0 +1,8 @@
+namespace RenteNix
+{
+	public enum TutorialMode
+	{
+		game,
+		home,
+	}
+}

@@ -1,0 +1,47 @@
+namespace RenteNix
+{
+	// The booster after a rewarded video: a row of chests, each further one paid for with another video.
+	public class VideoRewardWindow : Window
+	{
+		public Chests chests;
+
+		public override void OnEnable()
+		{
+			base.OnEnable();
+			AdManager.Instance.OnRewardVideoSucces += OnVideoSuccess;
+			AdManager.Instance.OnRewardVideoFailed += OnVideoFailed;
+		}
+
+		public override void OnDisable()
+		{
+			base.OnDisable();
+			if (AdManager.IsNull)
+				return;
+			AdManager.Instance.OnRewardVideoSucces -= OnVideoSuccess;
+			AdManager.Instance.OnRewardVideoFailed -= OnVideoFailed;
+		}
+
+		public override void OnShowWindowStart()
+		{
+			base.OnShowWindowStart();
+			chests.Init();
+		}
+
+		public void ShowVideo()
+		{
+			AdManager.Instance.ShowRewardedVideo(AdManager.RewardedVideoSource.videoRewardBooster);
+		}
+
+		private void OnVideoSuccess(AdManager.AdProvider provider, AdManager.RewardedVideoSource source)
+		{
+			if (source == AdManager.RewardedVideoSource.videoRewardBooster)
+				chests.ClaimChest();
+		}
+
+		private void OnVideoFailed(AdManager.AdProvider provider, AdManager.RewardedVideoSource source)
+		{
+			if (source == AdManager.RewardedVideoSource.videoRewardBooster)
+				HideWindow();
+		}
+	}
+}
