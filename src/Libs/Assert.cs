@@ -5,11 +5,10 @@ namespace Libs
 {
 	public static class Assert
 	{
-		// Logs an error naming the calling type when a reference (or a destroyed Unity object) is missing.
+		// Logs an error naming the calling type when a reference is not assigned (a destroyed object was assigned).
 		public static void IsAssigned(object obj)
 		{
-			var uo = obj as UnityEngine.Object;
-			if (obj != null && (uo is null || uo != null))
+			if (obj != null)
 				return;
 			Type caller = new StackFrame(1).GetMethod().DeclaringType;
 			// Coroutines and lambdas run in compiler-made nested types; report their owner.

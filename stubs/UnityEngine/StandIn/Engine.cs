@@ -65,7 +65,8 @@ namespace UnityEngine.StandIn
 
 		internal static void EndDefer()
 		{
-			if (--deferDepth == 0)
+			// Scene objects never wake while a prefab is built: what they create would become assets.
+			if (--deferDepth == 0 && assetDepth == 0)
 				SyncAll();
 		}
 
@@ -76,7 +77,8 @@ namespace UnityEngine.StandIn
 
 		internal static void EndAssets()
 		{
-			assetDepth--;
+			if (--assetDepth == 0 && deferDepth == 0)
+				SyncAll();
 		}
 
 		static void SyncAll()

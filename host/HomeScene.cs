@@ -1,0 +1,71 @@
+using RenteNix;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace RenteNixHost
+{
+	// The home screen: homeController with its HUD, the windows, the machine strip, the background, the loading screen.
+	public static class HomeScene
+	{
+		public static void Build()
+		{
+			Host.Camera();
+			Host.Obj("GameManager", null, typeof(GameManager));
+			GameObject windows = Host.Obj("windows", null, typeof(Windows));
+			windows.tag = "windows";
+			HomeWindows.Build(windows);
+			GameObject home = Host.Obj("homeController", null, typeof(HomeController));
+			home.tag = "homeController";
+			GameObject machines = Host.Obj("machines", null, typeof(tk2dCameraAnchor));
+			GameObject bg = Host.Obj("bg", null);
+			GameObject loading = Host.Obj("loadingController", null, typeof(LoadingController));
+			loading.tag = "loading";
+			var anchor = machines.GetComponent<tk2dCameraAnchor>();
+			anchor.AnchorPoint = tk2dBaseSprite.Anchor.MiddleCenter;
+			anchor.AnchorCamera = Camera.main;
+			var hc = home.GetComponent<HomeController>();
+			hc.background = bg;
+			hc.machines = machines;
+			hc.uiCamera = Camera.main.GetComponent<tk2dUICamera>();
+			hc.machineIconPrefab = MachineIconPrefab();
+			foreach (GameObject root in new[] { windows, home, machines, bg, loading })
+				Host.Fill(root);
+			HomeWindows.Complete(windows);
+			Complete(hc);
+			Host.SetLayer(windows, "window");
+			foreach (GameObject root in new[] { home, machines, bg, loading })
+				Host.SetLayer(root, "home");
+		}
+
+		// A machine tile: tappable as a whole, with its highlight; its level progress comes from the world.
+		static MachineIcon MachineIconPrefab()
+		{
+			GameObject go = Prefab.Create("machineIcon");
+			go.AddComponent<tk2dUIItem>();
+			MachineIcon icon = go.AddComponent<MachineIcon>();
+			icon.highlight = go.AddComponent<Highlight>();
+			icon.normalMaterial = new Material();
+			icon.grayMaterial = new Material();
+			Host.Fill(go);
+			Object.DestroyImmediate(icon.levelProgress.gameObject);
+			Object.DestroyImmediate(icon.levelProgressArrow);
+			return icon;
+		}
+
+		// What the scene holds besides the filled fields.
+		static void Complete(HomeController hc)
+		{
+			hc.bonusButton.AddComponent<Highlight>();
+			foreach (Component c in new Component[] { hc.coinsMegaEffect, hc.coinsEffectDailyBonus, hc.newLimitedOffer })
+				c.gameObject.SetActive(false);
+			hc.tournamentUnlock.SetActive(false);
+			hc.tournamentsNumWinObj.SetActive(false);
+			hc.questButton.tag = "home_quest";
+			string[] buttons = { "freeCoinsButton", "ShowFreeCoins", "storeButton", "BuyItems", "storeBoostButton", "BuyBoostItems", "settingsButton", "ShowSettings" };
+			for (int i = 0; i < buttons.Length; i += 2)
+				Host.Bind(Host.Obj(buttons[i], hc.gameObject), hc.gameObject, buttons[i + 1]);
+			Host.Bind(hc.bonusButton, hc.gameObject, "GetBonus");
+			Host.Bind(hc.playerInfoButton, hc.gameObject, "ShowPlayerProfile");
+		}
+	}
+}
