@@ -78,7 +78,12 @@ namespace RenteNixHost
 				Host.Bind(Host.Obj("stoneHengeButton", w.gameObject), w.gameObject, "OpenStoneHangeUrl");
 				Host.Bind(Host.Obj("helpButton", w.gameObject), w.gameObject, "OpenHelpUrl");
 				Host.Bind(Host.Obj("rateUsButton", w.rateGroup), w.gameObject, "OpenRateUsUrl");
+				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
 			}
+			foreach (RateUsWindow w in windows.GetComponentsInChildren<RateUsWindow>(true))
+				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
+			foreach (EnterNameWindow w in windows.GetComponentsInChildren<EnterNameWindow>(true))
+				w.CFX_EffectPrefab.AddComponent<ParticleSystem>();
 			foreach (MachineInfoItem item in windows.GetComponentsInChildren<MachineInfoItem>(true))
 				item.icon.gameObject.AddComponent<Highlight>();
 			foreach (TournamentItem item in windows.GetComponentsInChildren<TournamentItem>(true))

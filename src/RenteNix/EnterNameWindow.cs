@@ -245,6 +245,15 @@ namespace RenteNix
 			coinsText.text = CTranslation.Instance.GetText("EnterNameWindow.Coins", Utils.GetNumber(loginCoins));
 		}
 		
+		override public void OnShowWindowEnd()
+		{
+			base.OnShowWindowEnd();
+			closeButton.gameObject.Activate();
+			LeanTween.moveLocalY(queen, queenNormal, animationTime);
+			LeanTween.moveLocalX(bubble, bubbleNormal, animationTime);
+			LeanTween.moveLocalY(closeButton.gameObject, closeNormal, animationTime).setOnComplete(EnableAll);
+		}
+		
 		void EnableAll()
 		{
 			EnableButtons(true);

@@ -845,6 +845,8 @@ namespace RenteNix
 
         private void ShowLoginWindow(EnterNameWindow.WindowType windowType, Action OnWindowHidden)
         {
+            windows.GetWindowReferenceObject(WindowType.enterName).GetComponent<EnterNameWindow>().WinType = windowType;
+            windows.ShowWindow(WindowType.enterName, null, OnWindowHidden);
         }
 
         void CheckWelcomeWindow()
