@@ -58,6 +58,7 @@ namespace RenteNixHost
 			hc.bonusButton.AddComponent<Highlight>();
 			foreach (Component c in new Component[] { hc.coinsMegaEffect, hc.coinsEffectDailyBonus, hc.newLimitedOffer })
 				c.gameObject.SetActive(false);
+			hc.newLimitedOffer.gameObject.AddComponent<tk2dSprite>().SetSprite("newLimitedOffer");
 			hc.tournamentUnlock.SetActive(false);
 			hc.tournamentsNumWinObj.SetActive(false);
 			hc.questButton.tag = "home_quest";

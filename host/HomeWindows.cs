@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using RenteNix;
 using UnityEngine;
@@ -56,6 +57,12 @@ namespace RenteNixHost
 					w.items.Add(item);
 				}
 			}
+			foreach (VideoRewardWindow w in windows.GetComponentsInChildren<VideoRewardWindow>(true))
+			{
+				w.chests = Host.Obj("chests", w.gameObject, typeof(Chests)).GetComponent<Chests>();
+				w.chests.chests.AddRange(Items<TreasureChest>(w.chests, "chest", 4));
+				typeof(TreasureChest).GetField("lastTreasure", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(w.chests.chests.Last(), true);
+			}
 		}
 
 		// After the filler: what a filled field cannot say.
@@ -79,6 +86,21 @@ namespace RenteNixHost
 				Host.Bind(Host.Obj("helpButton", w.gameObject), w.gameObject, "OpenHelpUrl");
 				Host.Bind(Host.Obj("rateUsButton", w.rateGroup), w.gameObject, "OpenRateUsUrl");
 			}
+			foreach (FreeCoinsItem item in windows.GetComponentsInChildren<FreeCoinsItem>(true))
+			{
+				item.timeText.gameObject.SetActive(false);
+				Sprite(item.done, "done");
+				Sprite(item.getButton.gameObject, "getButton");
+			}
+			foreach (TreasureChest chest in windows.GetComponentsInChildren<TreasureChest>(true))
+			{
+				GameObject button = Sprite(Field(chest, "claimButton"), "claimButton");
+				button.SetActive(false);
+				Host.Bind(button, chest.gameObject, "GetBonus");
+				Sprite(Field(chest, "nike"), "nike");
+			}
+			foreach (CoinStore w in windows.GetComponentsInChildren<CoinStore>(true))
+				Host.SetLayer(w.itemPrefab.gameObject, "window");
 			foreach (MachineInfoItem item in windows.GetComponentsInChildren<MachineInfoItem>(true))
 				item.icon.gameObject.AddComponent<Highlight>();
 			foreach (TournamentItem item in windows.GetComponentsInChildren<TournamentItem>(true))
@@ -90,6 +112,17 @@ namespace RenteNixHost
 			int icons = Host.Config("quests").Descendants("collection").Max(c => (int)c.Attribute("needed"));
 			foreach (QuestsMenuWindow w in windows.GetComponentsInChildren<QuestsMenuWindow>(true))
 				w.collectQuestPrefab.icons.AddRange(Items<tk2dSprite>(w.collectQuestPrefab, "icon", icons));
+		}
+
+		static GameObject Sprite(GameObject go, string name)
+		{
+			go.AddComponent<tk2dSprite>().SetSprite(name);
+			return go;
+		}
+
+		static GameObject Field(TreasureChest chest, string name)
+		{
+			return (GameObject)typeof(TreasureChest).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chest);
 		}
 
 		static List<T> Items<T>(Component owner, string name, int count) where T : Component

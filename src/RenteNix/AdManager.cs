@@ -33,19 +33,13 @@ namespace RenteNix
 				return;
 			inited = true;
 			Supersonic.Agent.initRewardedVideo(AppKey, MonoSingleton<GameManager>.Instance.onlineInfo.UserId);
-			SupersonicEvents.onRewardedVideoAdRewardedEvent += OnRewarded;
-			SupersonicEvents.onRewardedVideoAdClosedEvent += OnClosed;
-			SupersonicEvents.onRewardedVideoAdShowFailedEvent += OnShowFailed;
-		}
-
-		protected override void OnDestroy()
-		{
-			base.OnDestroy();
-			if (!inited)
-				return;
-			SupersonicEvents.onRewardedVideoAdRewardedEvent -= OnRewarded;
-			SupersonicEvents.onRewardedVideoAdClosedEvent -= OnClosed;
-			SupersonicEvents.onRewardedVideoAdShowFailedEvent -= OnShowFailed;
+			// The SDK's events are static: static handlers, replaced rather than added, reach the live instance.
+			SupersonicEvents.onRewardedVideoAdRewardedEvent -= Rewarded;
+			SupersonicEvents.onRewardedVideoAdRewardedEvent += Rewarded;
+			SupersonicEvents.onRewardedVideoAdClosedEvent -= Closed;
+			SupersonicEvents.onRewardedVideoAdClosedEvent += Closed;
+			SupersonicEvents.onRewardedVideoAdShowFailedEvent -= ShowFailed;
+			SupersonicEvents.onRewardedVideoAdShowFailedEvent += ShowFailed;
 		}
 
 		public bool IsRewardedVideoAvailable()
@@ -62,25 +56,29 @@ namespace RenteNix
 			Supersonic.Agent.showRewardedVideo(videoSource.ToString());
 		}
 
-		private void OnRewarded(SupersonicPlacement placement)
+		private static void Rewarded(SupersonicPlacement placement)
 		{
-			rewarded = true;
-			if (OnRewardVideoSucces != null)
-				OnRewardVideoSucces(AdProvider.supersonic, source);
+			Instance.rewarded = true;
+			Instance.Raise(Instance.OnRewardVideoSucces);
 		}
 
 		// A video closed without its reward counts as failed.
-		private void OnClosed()
+		private static void Closed()
 		{
-			if (!rewarded)
-				OnShowFailed(null);
-			rewarded = false;
+			if (!Instance.rewarded)
+				ShowFailed(null);
+			Instance.rewarded = false;
 		}
 
-		private void OnShowFailed(SupersonicError error)
+		private static void ShowFailed(SupersonicError error)
 		{
-			if (OnRewardVideoFailed != null)
-				OnRewardVideoFailed(AdProvider.supersonic, source);
+			Instance.Raise(Instance.OnRewardVideoFailed);
+		}
+
+		private void Raise(Action<AdProvider, RewardedVideoSource> e)
+		{
+			if (e != null)
+				e(AdProvider.supersonic, source);
 		}
 	}
 }

@@ -3,23 +3,23 @@ using UnityEngine;
 
 namespace RenteNix
 {
-	// The booster's chests. The first opens by itself; each next one becomes claimable in turn and pays
-	// RewardVideoCoins * rewardVideoCoefs[its index]. The count of chests opened is kept for the next video's reward.
+	// The booster's chests. The first opens by itself (it shows the video's reward, already paid); each next one
+	// becomes claimable in turn and pays its reward after another video.
 	public class Chests : MonoBehaviourGM
 	{
 		public List<TreasureChest> chests = new List<TreasureChest>();
 
 		private int current;
 
-		public void Init()
+		// Chest i shows RewardVideoCoins * rewardVideoCoefs[times + i], times = the video reward's own step.
+		public void Init(int times)
 		{
 			current = 0;
-			Storage.SetInt("videoRewardChestShowNumber", 0);
 			var coefs = ConfigGame.rewardVideoCoefs;
 			for (int i = 0; i < chests.Count; i++)
 			{
 				chests[i].SetFirstChest(i == 0);
-				chests[i].SetReward(Mathf.RoundToInt((int)gm.freeCoins.RewardVideoCoins * coefs[Mathf.Min(i, coefs.Length - 1)]));
+				chests[i].SetReward(Mathf.RoundToInt((int)gm.freeCoins.RewardVideoCoins * coefs[Mathf.Min(times + i, coefs.Length - 1)]));
 				chests[i].ActivateChest();
 			}
 		}
@@ -37,9 +37,7 @@ namespace RenteNix
 		public void ClaimChest()
 		{
 			var chest = chests[current];
-			gm.IncActualCredits(chest.GetReward());
-			gm.SaveStats();
-			Storage.SetInt("videoRewardChestShowNumber", Mathf.Min(current, ConfigGame.rewardVideoCoefs.Length - 1));
+			CoinStore.Credit(chest.GetReward());
 			chest.SpawnCoins();
 			chest.SetChestWithdrawed();
 			EnableNextChest();

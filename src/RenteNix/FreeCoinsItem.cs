@@ -137,6 +137,7 @@ namespace RenteNix
 				AdManager.Instance.OnRewardVideoSucces -= OnRewardVideoSuccess;			 						
 				AdManager.Instance.OnRewardVideoFailed -= OnRewardVideoFailed;				
 			}
+			Prime31.FacebookManager.dialogCompletedWithUrlEvent -= DialogCompletedWithUrlEvent;
 
 			if(isTime)
 			{
@@ -332,6 +333,8 @@ namespace RenteNix
 			switch(type)
 			{
 				case FreeCoins.FreeCoinsEnum.fcbShare: 
+					Prime31.FacebookManager.dialogCompletedWithUrlEvent += DialogCompletedWithUrlEvent;
+					Prime31.FacebookCombo.showFacebookShareDialog(new System.Collections.Generic.Dictionary<string, object> { { "link", gm.urls.Get("fcbPage") } });
 					break;
 				case FreeCoins.FreeCoinsEnum.fcbLike:
 					// Coins are granted before the page opens. They do not depend on a like

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Assets.Scripts.GlobalMachine;
 using RenteNix;
 using SolvoTix;
@@ -8,40 +9,30 @@ namespace ConfigAssets
 	// Store purchases: a paid product is confirmed by the server (/inapp), which grants its coins once.
 	public class ShopEvents : MonoSingletonPersistent<ShopEvents>
 	{
-		private bool inited;
-
 		public void Init()
 		{
-			if (inited)
-				return;
-			inited = true;
-			StoreBilling.PurchaseSucceeded += OnPurchaseSucceeded;
-			StoreBilling.PurchaseFailed += OnPurchaseFailed;
+			// The billing events are static: static handlers, replaced rather than added, reach the live instance.
+			StoreBilling.PurchaseSucceeded -= PurchaseSucceeded;
+			StoreBilling.PurchaseSucceeded += PurchaseSucceeded;
+			StoreBilling.PurchaseFailed -= PurchaseFailed;
+			StoreBilling.PurchaseFailed += PurchaseFailed;
 		}
 
-		protected override void OnDestroy()
-		{
-			base.OnDestroy();
-			if (!inited)
-				return;
-			StoreBilling.PurchaseSucceeded -= OnPurchaseSucceeded;
-			StoreBilling.PurchaseFailed -= OnPurchaseFailed;
-		}
-
-		private void OnPurchaseSucceeded(string productId, string receipt)
+		private static void PurchaseSucceeded(string productId, string receipt)
 		{
 			var gm = MonoSingleton<GameManager>.Instance;
-			string query = HTTP.Query(gm.onlineInfo.UserId, "token", receipt, "itemId", productId, "def", 1, "type", "coins",
-				"tid", GameManagerStatics.tournamentId ?? string.Empty);
-			StartCoroutine(HTTP.Post(gm.urls.Get("serverInApp"), query, OnInAppAnswer));
+			var item = gm.store.GetItem(productId);
+			string query = HTTP.Query(gm.onlineInfo.UserId, "token", receipt, "itemId", productId, "def", item == null ? "0" : item.price.ToString(CultureInfo.InvariantCulture),
+				"type", "coins", "tid", GameManagerStatics.tournamentId ?? string.Empty);
+			Instance.StartCoroutine(HTTP.Post(gm.urls.Get("serverInApp"), query, OnInAppAnswer));
 		}
 
-		private void OnPurchaseFailed(string productId, string error)
+		private static void PurchaseFailed(string productId, string error)
 		{
 			DebugUtils.Log("Purchase of " + productId + " failed: " + error);
 		}
 
-		private void OnInAppAnswer(string answer)
+		private static void OnInAppAnswer(string answer)
 		{
 			var result = new XMLResultInApp(answer);
 			if (!result.IsOK || result.status != 1 || result.hm <= 0)
@@ -49,9 +40,7 @@ namespace ConfigAssets
 				Debug.LogWarning("ShopEvents: purchase refused: " + (result.Error ?? "status " + result.status));
 				return;
 			}
-			var gm = MonoSingleton<GameManager>.Instance;
-			gm.IncActualCredits(result.hm);
-			gm.SaveStats();
+			CoinStore.Credit(result.hm);
 		}
 	}
 }

@@ -1,8 +1,13 @@
+using UnityEngine;
+
 namespace RenteNix
 {
 	// The booster after a rewarded video: a row of chests, each further one paid for with another video.
 	public class VideoRewardWindow : Window
 	{
+		// How many boosters were shown (capped at the last coefficient): the step of the next video reward.
+		private const string ShowNumberKey = "videoRewardChestShowNumber";
+
 		public Chests chests;
 
 		public override void OnEnable()
@@ -24,7 +29,9 @@ namespace RenteNix
 		public override void OnShowWindowStart()
 		{
 			base.OnShowWindowStart();
-			chests.Init();
+			int times = Storage.GetInt(ShowNumberKey);
+			chests.Init(times);
+			Storage.SetInt(ShowNumberKey, Mathf.Min(times + 1, ConfigGame.rewardVideoCoefs.Length - 1));
 		}
 
 		public void ShowVideo()
