@@ -46,10 +46,22 @@ namespace RenteNixHost
 			icon.highlight = go.AddComponent<Highlight>();
 			icon.normalMaterial = new Material();
 			icon.grayMaterial = new Material();
+			// The buttons' sprites show with their buttons.
+			icon.infoButton = Child<tk2dUIItem>(go, "infoButton");
+			icon.infoButtonNormal = Child<tk2dSprite>(icon.infoButton.gameObject, "infoButtonNormal");
+			icon.infoButtonActive = Child<tk2dSprite>(icon.infoButton.gameObject, "infoButtonActive");
+			icon.downloadButton = Child<tk2dUIItem>(go, "downloadButton");
+			icon.downloadButtonNormal = Child<tk2dSprite>(icon.downloadButton.gameObject, "downloadButtonNormal");
+			icon.downloadButtonActive = Child<tk2dSprite>(icon.downloadButton.gameObject, "downloadButtonActive");
 			Host.Fill(go);
 			Object.DestroyImmediate(icon.levelProgress.gameObject);
 			Object.DestroyImmediate(icon.levelProgressArrow);
 			return icon;
+		}
+
+		static T Child<T>(GameObject parent, string name) where T : Component
+		{
+			return Host.Obj(name, parent, typeof(T)).GetComponent<T>();
 		}
 
 		// What the scene holds besides the filled fields.

@@ -32,6 +32,10 @@ namespace RenteNixHost
 			{
 				w.leagueSprites.AddRange(leagues);
 				w.infoItems.AddRange(Items<MachineInfoItem>(w, "infoItem", 8));
+				// The league badge of the diamonds item.
+				w.diamondPercents = Host.Obj("diamondPercents", w.gameObject);
+				w.leagueIcon = Host.Obj("leagueIcon", w.diamondPercents, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+				w.leagueText = Host.Obj("leagueText", w.diamondPercents, typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
 			}
 			foreach (NewLeagueWindow w in windows.GetComponentsInChildren<NewLeagueWindow>(true))
 				w.leagueSprites.AddRange(leagues);
@@ -81,6 +85,8 @@ namespace RenteNixHost
 			}
 			foreach (MachineInfoItem item in windows.GetComponentsInChildren<MachineInfoItem>(true))
 				item.icon.gameObject.AddComponent<Highlight>();
+			foreach (MachineInfoWindow w in windows.GetComponentsInChildren<MachineInfoWindow>(true))
+				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
 			foreach (TournamentItem item in windows.GetComponentsInChildren<TournamentItem>(true))
 			{
 				item.normalMaterial = new Material();
