@@ -86,6 +86,9 @@ namespace RenteNix
 			int id = ++animId;
 			Vector3 from = show && !IsHiding ? Vector3.zero : transform.localScale;
 			Vector3 to = show ? normalScale : Vector3.zero;
+			// Shown again while hiding: enabled anew, as after a full hide.
+			if (show && IsHiding)
+				gameObject.SetActive(false);
 			IsOpen = show;
 			IsHiding = !show;
 			IsShown = false;
