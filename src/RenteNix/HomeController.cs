@@ -1983,6 +1983,11 @@ namespace RenteNix
         public void LoadMachineByAssetNumber(int assetNum, bool checkUnlocked = true)
         {
             var mInfo = gm.GetMachineInfoByAssetNum(assetNum);
+            if (mInfo.bundle && !gm.bundle.IsMachineDownloaded(mInfo))
+            {
+                StartCoroutine(DownloadBundleAndLoad(assetNum));
+                return;
+            }
             // The machine number is stored before the game scene loads, and the scene loads once
             // the loading screen is shown.
             GameManagerStatics.machineToLoad = mInfo.machineNumber;
@@ -2011,10 +2016,9 @@ namespace RenteNix
 
         #endregion
 
-        // ReSharper disable once UnusedMember.Local
         private IEnumerator DownloadBundleAndLoad(int assetNum)
         {
-            var mi = gm.machinesInfo[assetNum];
+            var mi = gm.GetMachineInfoByAssetNum(assetNum);
             var bundleUrl = gm.bundle.GetMachineUrlForDownload(mi);
             bool downloadOK = false;
             using (var www = new WWW(bundleUrl))
@@ -2073,7 +2077,8 @@ namespace RenteNix
 
                 www.Dispose();
             }
-            LoadMachineByAssetNumber(mi.assetNum);
+            if (downloadOK)
+                LoadMachineByAssetNumber(mi.assetNum);
         }
 
         private void DownloadError(MachineInfo mi)
