@@ -531,6 +531,8 @@ namespace RenteNix
 
         private void HitForTournaments()
         {
+            if (!hittingTournaments)
+                StartCoroutine(DoHitForTournaments());
         }
 
         private void HideTournamentBubble()

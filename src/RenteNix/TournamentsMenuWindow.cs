@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SolvoTix;
+using Assets.Scripts.GlobalMachine;
 
 namespace RenteNix {
     /// <summary>
@@ -39,6 +40,7 @@ namespace RenteNix {
         GameObject actualPage;
 
         private float highLimit = 10000f;
+        private int lastRequest;
         List<TournamentItem> tournamentAddedItems = new List<TournamentItem>();
         List<TournamentHistoryItem> tournamentHistoryAddedItems = new List<TournamentHistoryItem>();
 
@@ -171,6 +173,7 @@ namespace RenteNix {
 
             // The high and low tabs reset the slider, while the history tab leaves it where it is.
             tournamentsSlider.InitPositionToMax();
+            RequestTournaments(true);
         }
 
         private void TabShowTournamentsLow() {
@@ -185,6 +188,7 @@ namespace RenteNix {
             tournamentHistory.Deactivate();
 
             tournamentsSlider.InitPositionToMax();
+            RequestTournaments(false);
         }
 
         private void TabShowHistory() {
@@ -197,6 +201,22 @@ namespace RenteNix {
 
             tournaments.Deactivate();
             tournamentHistory.Activate();
+            int request = ++lastRequest;
+            StartCoroutine(HTTP.Post(gm.urls.Get("serverUserTournaments"), HTTP.Query(gm.onlineInfo.UserId), answer => {
+                var result = new XMLResultUserTournamentsList(answer);
+                if (request == lastRequest)
+                    ShowTournamentsHistory(result.IsOK ? result.tournaments : null);
+            }));
+        }
+
+        // The running tournaments of one tab: high = a buy-in of highLimit or more. Only the answer to the last tab request is shown.
+        private void RequestTournaments(bool high) {
+            int request = ++lastRequest;
+            StartCoroutine(HTTP.Post(gm.urls.Get("serverTournaments"), HTTP.Query(gm.onlineInfo.UserId), answer => {
+                var result = new XMLResultTournamentsList(answer);
+                if (request == lastRequest)
+                    ShowTournaments(result.IsOK ? result.tournaments.FindAll(t => ((int)t.buyIn >= highLimit) == high) : null);
+            }));
         }
 
         #region Tournaments Actions
