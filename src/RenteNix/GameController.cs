@@ -5,6 +5,16 @@ namespace RenteNix
 	// The machine scene's controller.
 	public class GameController : MonoBehaviourGM
 	{
+		// Entering a tournament pays its buy-in (zero for a returning player) from the player's coins.
+		private void Start()
+		{
+			if (gm.TournamentMode && GameManagerStatics.tournamentBuyIn > 0)
+			{
+				gm.IncRealCredits(-GameManagerStatics.tournamentBuyIn, true);
+				GameManagerStatics.tournamentBuyIn = 0;
+			}
+		}
+
 		// Saves the player and goes back to the home screen.
 		public void GoHome()
 		{

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using SolvoTix;
 using System.Linq;
+using Assets.Scripts.GlobalMachine;
 
 namespace RenteNix
 {
@@ -261,6 +262,21 @@ namespace RenteNix
             }
 
             canHit = false;
+            StartCoroutine(HTTP.Post(gm.urls.Get("serverTournamentHit"), HTTP.Query(gm.onlineInfo.UserId, "tid", GameManagerStatics.tournamentId,
+                "points", (long)gm.ActualCredits, "name", gm.DisplayPlayerName, "fcbid", gm.FcbId), OnHitAnswer));
+        }
+
+        // A failed hit allows the next one.
+        void OnHitAnswer(string answer)
+        {
+            var result = new XMLResultUserTournamentPosition(answer);
+            if (result.IsOK && onGetHitResult != null)
+            {
+                timeText.Activate();
+                onGetHitResult(result.positionInfo);
+            }
+            else
+                canHit = true;
         }
 
         void ShowPlayersAlpha()
@@ -439,12 +455,14 @@ namespace RenteNix
         {
             if (!TournamentComplete)
                 return;
-            // With a prize, only the win stat and quest progress are recorded here. The result
-            // window opens from this method only for a zero prize.
+            // With a prize, the win stat and quest progress are recorded and the prize is claimed;
+            // the result window opens with the claim's answer (a refused claim pays nothing).
             if (TournamentWin > 0)
             {
                 gm.globalStats.IncStat(GlobalStatsConstants.TOURNAMENT_WINS, 1);
                 windows.questInfoWindow.CheckProgressValueToAdd(GlobalStatsConstants.TOURNAMENT_WINS);
+                StartCoroutine(HTTP.Post(gm.urls.Get("serverTournamentWin"), HTTP.Query(gm.onlineInfo.UserId, "tid", GameManagerStatics.tournamentId),
+                    answer => HasWin(new XMLResultTournamentWin(answer).prize > 0)));
             }
             else
             {
@@ -476,6 +494,7 @@ namespace RenteNix
                 gm.IncRealCredits((int)TournamentWin, true);
             }
             TournamentWin = 0;
+            gm.ClearTournament();
             gameController.GoHome();
         }
 
