@@ -35,6 +35,10 @@ namespace RenteNixHost
 			foreach (TournamentUserItem item in panel.GetComponentsInChildren<TournamentUserItem>(true))
 				item.gameObject.AddComponent<AlphaHelper>();
 			tw.coinsMegaEffect.gameObject.SetActive(false);
+			// A prize row shows the rank and the prize, no name; the rows are in the prize panel.
+			Object.DestroyImmediate(tw.prizeItem.nameText.gameObject);
+			tw.prizeItems.transform.SetParent(tw.prizeObject.transform, false);
+			tw.prizeItem.transform.SetParent(tw.prizeItems.transform, false);
 			// The panel shows in a tournament only.
 			panel.SetActive(!string.IsNullOrEmpty(GameManagerStatics.tournamentId));
 		}
