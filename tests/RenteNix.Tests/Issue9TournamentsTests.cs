@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace RenteNix.Tests
+{
+	public class Issue9TournamentsTests
+	{
+		// A signed-in player (uid u-alice) at level 30 with 50,000 coins.
+		static GameRun Start()
+		{
+			var run = new GameRun(() =>
+			{
+				PlayerPrefs.SetString("playerName", "Alice");
+				PlayerPrefs.SetInt("playerIsGuest", 0);
+				PlayerPrefs.SetString("online_uid", "u-alice");
+				PlayerPrefs.SetInt("level", 30);
+				PlayerPrefs.SetString("credits", "50000");
+			});
+			return run;
+		}
+
+		// Another client's request, straight to the server.
+		static System.Xml.Linq.XElement Post(GameRun run, string path, params string[] kv)
+		{
+			var q = new Dictionary<string, string>();
+			for (int i = 0; i < kv.Length; i += 2)
+				q[kv[i]] = kv[i + 1];
+			return run.Server.Game.Answer(path, q);
+		}
+
+		static List<string> Rows(GameRun run)
+		{
+			return Object.FindObjectsOfType<TournamentItem>().Select(t => t.descText.text).OrderBy(n => n).ToList();
+		}
+
+		static void OpenMenu(GameRun run)
+		{
+			run.Wait(3);
+			Assert.True(run.Tap("homeController/tournamentsButton"));
+			run.Wait(1);
+		}
+
+		// Alice and Bob played high101-1, which has ended: Alice won.
+		static void FinishedWin(GameRun run)
+		{
+			Post(run, "/tournamenthit", "uid", "u-alice", "tid", "high101-1", "points", "20000");
+			Post(run, "/tournamenthit", "uid", "u-bob", "tid", "high101-1", "points", "5000");
+			Assert.True(run.Server.EndTournament("high101-1"));
+		}
+
+		[Fact]
+		public void MenuListsTournamentsByTabAndHistoryShowsTheWin()
+		{
+			using (var run = Start())
+			{
+				FinishedWin(run);
+				OpenMenu(run);
+				Assert.Equal(new[] { "Dragon Hoard", "Mega Diamonds", "Viking Gold", "Wild Fruits" }, Rows(run));
+				run.Tap("windows/tournaments/tournametsTab");
+				Assert.Equal(new[] { "Gump Gold" }, Rows(run));
+				run.Tap("windows/tournaments/historyTab");
+				Assert.Equal("1", run.Text("windows/tournaments/historyNumero"));
+				Assert.Equal("1.", run.Text("windows/tournaments/tournamentHistoryItem/positionText"));
+				Assert.Equal("$83,333", run.Text("windows/tournaments/tournamentHistoryItem/prizeText"));
+			}
+		}
+
+		[Fact]
+		public void HomeShowsTournamentPlayersAndWins()
+		{
+			using (var run = Start())
+			{
+				FinishedWin(run);
+				Post(run, "/tournamenthit", "uid", "u-bob", "tid", "low102-1", "points", "2000");
+				Post(run, "/tournamenthit", "uid", "u-carl", "tid", "low103-1", "points", "1000");
+				run.Wait(3);
+				Assert.Equal("2", run.Text("homeController/tournamentsPlayersText"));
+				Assert.True(run.Find("homeController/tournamentsPlayersBubble").activeInHierarchy);
+				Assert.Equal("1", run.Text("homeController/tournamentsNumWinText"));
+				Assert.True(run.Find("homeController/tournamentsNumWinObj").activeSelf);
+			}
+		}
+
+		[Fact]
+		public void PlayDownloadsTheMachineThenLoadsItInTheTournament()
+		{
+			using (var run = Start())
+			{
+				OpenMenu(run);
+				var row = run.Find("windows/tournaments/tournamentItem").GetComponent<TournamentItem>();
+				Assert.Equal("The machine will be downloaded.", row.bundleInfoText.text);
+				Assert.True(run.Tap("windows/tournaments/tournamentItem/playButton"));
+				Assert.Equal(1f, row.progressBar.bar.ClipRect.width);
+				run.Wait(3);
+				Assert.Equal("loadergame", Application.loadedLevelName);
+				Assert.Equal("low203-1", GameManagerStatics.tournamentId);
+				Assert.Equal(5000, (int)GameManagerStatics.tournamentCredits);
+				Assert.True(File.Exists(Path.Combine(run.DataFolder, "machine203.unity3d")));
+				Assert.Equal("45000", PlayerPrefs.GetString("credits"));
+			}
+		}
+
+		static void JoinHigh(GameRun run)
+		{
+			OpenMenu(run);
+			run.Tap("windows/tournaments/tournametsTab");
+			Assert.True(run.Tap("windows/tournaments/tournamentItem/playButton"));
+			run.Wait(5);
+			Assert.Equal("loadergame", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void PanelRanksTwoPlayersAndTheWinnerIsPaidOnce()
+		{
+			using (var run = Start())
+			{
+				Post(run, "/tournamenthit", "uid", "u-bob", "tid", "high101-1", "points", "15000", "name", "Bob");
+				JoinHigh(run);
+				Assert.Equal("Bob", run.Text("tournamentWindow/player0/nameText"));
+				Assert.Equal("1.", run.Text("tournamentWindow/player0/positionText"));
+				Assert.Equal("Alice", run.Text("tournamentWindow/player1/nameText"));
+				Assert.Equal("2.", run.Text("tournamentWindow/player1/positionText"));
+				Assert.Equal("My position 2", run.Text("tournamentWindow/positionText"));
+				Assert.Equal("My prize $66,666", run.Text("tournamentWindow/prizeText"));
+				// Alice's spins win 10,000 points: she passes Bob.
+				run.Find("machine").GetComponent<Machine>().AddCredits(10000, false);
+				run.Wait(5);
+				Assert.Equal("My position 1", run.Text("tournamentWindow/positionText"));
+				Assert.Equal("Bob", run.Text("tournamentWindow/player1/nameText"));
+				Assert.True(run.Server.EndTournament("high101-1"));
+				run.Wait(6);
+				Assert.True(run.Find("windows/tournamentWinWindow").activeSelf);
+				Assert.True(run.Tap("windows/tournamentWinWindow/okButton"));
+				run.Wait(3);
+				Assert.Equal("home", Application.loadedLevelName);
+				Assert.Equal("$123,333", run.Text("homeController/creditsText"));
+				Assert.Null(Post(run, "/tournamentwin", "uid", "u-alice", "tid", "high101-1").Element("prize"));
+			}
+		}
+
+		// A prize claimed before (another device) is refused: the window says so and OK pays nothing.
+		[Fact]
+		public void RefusedClaimPaysNothing()
+		{
+			using (var run = Start())
+			{
+				JoinHigh(run);
+				run.Server.EndTournament("high101-1");
+				Assert.NotNull(Post(run, "/tournamentwin", "uid", "u-alice", "tid", "high101-1").Element("prize"));
+				run.Wait(6);
+				Assert.Equal("Unable to connect", run.Text("windows/tournamentWinWindow/infoText"));
+				run.Tap("windows/tournamentWinWindow/okButton");
+				run.Wait(3);
+				Assert.Equal("$40,000", run.Text("homeController/creditsText"));
+			}
+		}
+
+		// Without the server: the download fails with the row's message, the history says it cannot connect.
+		[Fact]
+		public void ServerUnreachable()
+		{
+			using (var run = Start())
+			{
+				OpenMenu(run);
+				run.Server.Stop();
+				Assert.True(run.Tap("windows/tournaments/tournamentItem/playButton"));
+				run.Wait(1);
+				var row = run.Find("windows/tournaments/tournamentItem").GetComponent<TournamentItem>();
+				Assert.Equal("Unable to download machine,\nplease try again later.", row.bundleInfoText.text);
+				Assert.True(row.playButton.enabled);
+				Assert.Equal("home", Application.loadedLevelName);
+				run.Tap("windows/tournaments/historyTab");
+				Assert.Equal("Unable to connect", run.Text("windows/tournaments/infoText"));
+				run.Log.RemoveAll(e => e.message.StartsWith("BundleDownloader"));
+			}
+		}
+	}
+}
