@@ -11,7 +11,7 @@ namespace RenteNix.Tests
 		// A signed-in player (uid u-alice) at level 30 with 50,000 coins.
 		static GameRun Start()
 		{
-			var run = new GameRun(() =>
+			return new GameRun(() =>
 			{
 				PlayerPrefs.SetString("playerName", "Alice");
 				PlayerPrefs.SetInt("playerIsGuest", 0);
@@ -19,7 +19,6 @@ namespace RenteNix.Tests
 				PlayerPrefs.SetInt("level", 30);
 				PlayerPrefs.SetString("credits", "50000");
 			});
-			return run;
 		}
 
 		// Another client's request, straight to the server.
