@@ -72,6 +72,11 @@ namespace RenteNixHost
 				Host.Bind(w.royalTab.gameObject, w.gameObject, "ShowRoyal");
 				Host.Bind(w.inGameTab.gameObject, w.gameObject, "ShowInGame");
 				Host.Bind(w.collectionTab.gameObject, w.gameObject, "ShowCollections");
+				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
+				// Each tab's rows are in the tab's group.
+				w.royalItems.transform.SetParent(w.royal.transform, false);
+				w.inGameItems.transform.SetParent(w.inGame.transform, false);
+				w.collectionItems.transform.SetParent(w.collection.transform, false);
 			}
 			foreach (SettingsWindow w in windows.GetComponentsInChildren<SettingsWindow>(true))
 			{
@@ -89,7 +94,12 @@ namespace RenteNixHost
 			}
 			int icons = Host.Config("quests").Descendants("collection").Max(c => (int)c.Attribute("needed"));
 			foreach (QuestsMenuWindow w in windows.GetComponentsInChildren<QuestsMenuWindow>(true))
+			{
 				w.collectQuestPrefab.icons.AddRange(Items<tk2dSprite>(w.collectQuestPrefab, "icon", icons));
+				// A collection row's reward group holds its coins and count.
+				w.collectQuestPrefab.coins.transform.SetParent(w.collectQuestPrefab.rewards.transform, false);
+				w.collectQuestPrefab.infoText.transform.SetParent(w.collectQuestPrefab.rewards.transform, false);
+			}
 		}
 
 		static List<T> Items<T>(Component owner, string name, int count) where T : Component

@@ -63,8 +63,10 @@ namespace RenteNixHost
 			string[] a = commandLine.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
 			string cmd = a.Length > 0 ? a[0] : "";
 			float n;
-			if (cmd == "tap" && a.Length == 2)
-				return Find(a[1]) == null ? "no object: " + a[1] : (Tap(a[1]) ? "tapped " : "tap refused: ") + a[1];
+			// A tap's path is the rest of the line (names may hold spaces).
+			string path = a.Length > 1 ? commandLine.Trim().Substring(cmd.Length).Trim() : null;
+			if (cmd == "tap" && a.Length >= 2)
+				return Find(path) == null ? "no object: " + path : (Tap(path) ? "tapped " : "tap refused: ") + path;
 			if (cmd == "send" && a.Length >= 3)
 				return Send(a[1], a[2], a.Length > 3 ? a[3] : null) ? "sent " + a[2] + " to " + a[1] : "no object: " + a[1];
 			if (cmd == "drag" && a.Length == 2 && float.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out n))

@@ -37,6 +37,11 @@ namespace RenteNixHost
 			tw.coinsMegaEffect.gameObject.SetActive(false);
 			// The panel shows in a tournament only.
 			panel.SetActive(!string.IsNullOrEmpty(GameManagerStatics.tournamentId));
+			// The quest pop-up's panel: its parts on the anchor, hidden until a quest shows.
+			var qi = roots[4].GetComponent<QuestInfoWindow>();
+			foreach (Component c in new Component[] { qi.progressBar, qi.progressBarText, qi.claimButton, qi.claimText, qi.description, qi.closeButton })
+				c.transform.SetParent(qi.anchor.transform, false);
+			qi.anchor.gameObject.SetActive(false);
 		}
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace RenteNix
 {
-	// The panel slides down from above the screen, stays a while (or until closed) and slides back up.
+	// The panel (the anchor and what it holds) slides down from above the screen, stays a while (or until closed) and slides back up.
 	public partial class QuestInfoWindow
 	{
 		private const float PanelSlide = 160f;
@@ -12,12 +12,10 @@ namespace RenteNix
 		private IEnumerator ShowCurrentQuestInfo(float seconds)
 		{
 			close = false;
-			hidden = false;
+			anchor.gameObject.SetActive(true);
 			yield return StartCoroutine(SlidePanel(-PanelSlide));
-			float shown = 0;
-			while (shown < seconds && !close && !stopped)
+			for (float shown = 0; shown < seconds && !close; shown += Time.deltaTime)
 			{
-				shown += Time.deltaTime;
 				yield return null;
 			}
 		}
@@ -25,8 +23,7 @@ namespace RenteNix
 		private IEnumerator HideCurrentQuestInfo()
 		{
 			yield return StartCoroutine(SlidePanel(PanelSlide));
-			hidden = true;
-			close = false;
+			anchor.gameObject.SetActive(false);
 		}
 
 		private IEnumerator SlidePanel(float by)

@@ -93,6 +93,7 @@ namespace RenteNix
 		void AddQuestToQueue(RoyalQuest rq)
 		{
 			questQueue.Enqueue(rq);
+			TryShow();
 		}
 
 		/// <summary>

@@ -4,9 +4,10 @@ using UnityEngine;
 
 namespace RenteNix
 {
-	// One row of the royal quests tab: the next level's target, the progress to it and its reward.
+	// One row of the royal quests tab: the level to claim next, its target, the progress to it and its reward.
 	public class RoyalQuestItem : MonoBehaviourGM, IQuestItem
 	{
+		public tk2dTextMesh level;
 		public tk2dTextMesh description;
 		public tk2dTextMesh progressText;
 		public tk2dClippedSprite progressBar;
@@ -36,26 +37,26 @@ namespace RenteNix
 			return quest.statName;
 		}
 
+		// All levels claimed: the last level shows as done.
 		private void Refresh()
 		{
 			int stat = (int)gm.globalStats.GetStat(quest.statName);
-			int levels = quest.levelRewards.Count;
 			int claimed = quest.ClaimedLevel;
-			bool done = claimed >= levels;
-			int level = Mathf.Min(claimed, levels - 1);
-			int end = levels > 0 ? quest.GetEndValue(level) : 0;
-			reward = levels > 0 ? quest.GetReward(level) : 0;
-			description.text = string.Format(CTranslation.Instance.GetText("Quests." + quest.statName) ?? quest.statName, Utils.GetNumber(end));
+			bool done = claimed >= quest.levelRewards.Count;
+			int lvl = done ? claimed - 1 : claimed;
+			int end = quest.GetEndValue(lvl);
+			reward = quest.GetReward(lvl);
+			level.text = CTranslation.Instance.GetText("Base.Level") + " " + Utils.GetNumber(lvl + 1);
+			description.text = string.Format(CTranslation.Instance.GetText("Quests." + quest.statName), Utils.GetNumber(end));
 			description.transform.localScale = new Vector3(quest.textScale, quest.textScale, 1);
 			progressText.text = Utils.GetNumber(Mathf.Min(stat, end)) + " / " + Utils.GetNumber(end);
-			progressBar.ClipRect = new Rect(0, 0, end > 0 ? Mathf.Clamp01(stat / (float)end) : 1, 1);
+			progressBar.ClipRect = new Rect(0, 0, Mathf.Clamp01(stat / (float)end), 1);
 			coins.text = Utils.GetNumberWithSign(reward);
 			infoDone.SetActive(done);
 			coins.gameObject.SetActive(!done);
 			claimButton.gameObject.SetActive(!done && quest.GetAchievedLevel(stat) > claimed);
 		}
 
-		// Claims the reached level: its coins, then the next level shows.
 		public void ClaimReward()
 		{
 			quest.ClaimedLevel = quest.ClaimedLevel + 1;
