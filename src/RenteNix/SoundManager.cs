@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace RenteNix
 {
-	// The game's sound clips, loaded from Resources "Sounds/<name>" and cached for the run.
+	// The game's sounds: blank clips (no sound files) of the sounds' lengths, made once for the run.
 	public class SoundManager : MonoSingleton<SoundManager>
 	{
 		public enum LoadMode
@@ -13,35 +13,36 @@ namespace RenteNix
 			game
 		}
 
-		private static readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
-		private static readonly Dictionary<LoadMode, string[]> clipsByMode = new Dictionary<LoadMode, string[]>
+		private const int Frequency = 44100;
+		// Seconds. The daily bonus wheel turns once a loop clip and brakes for the end clip's length: the end clip
+		// lasts over 25/6 loop clips, so that the wheel reaches the stop on its prize.
+		private static readonly Dictionary<string, float> lengths = new Dictionary<string, float>
 		{
-			{ LoadMode.home, new[] { "bonusWheelLoop", "bonusWheelEnd", "slotStop" } },
-			{ LoadMode.game, new string[0] }
+			{ "bonusWheelLoop", 1f },
+			{ "bonusWheelEnd", 4.5f },
+			{ "slotStop", 0.3f }
 		};
+		private static readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
-		public LoadMode Mode { get; private set; }
-
-		// Loads the clips the scene of that mode plays.
+		// Makes the clips the home scene plays.
 		public void Init(LoadMode mode)
 		{
-			Mode = mode;
-			foreach (var name in clipsByMode[mode])
-				GetClip(name);
+			if (mode == LoadMode.home)
+				foreach (var name in lengths.Keys)
+					GetClip(name);
 		}
 
 		public AudioClip GetClip(string clipName)
 		{
 			AudioClip clip;
 			if (!clips.TryGetValue(clipName, out clip) || clip == null)
-				clips[clipName] = clip = Resources.Load<AudioClip>("Sounds/" + clipName);
+				clips[clipName] = clip = AudioClip.Create(clipName, (int)(lengths[clipName] * Frequency), 1, Frequency, false);
 			return clip;
 		}
 
 		public float GetClipLength(string clipName)
 		{
-			var clip = GetClip(clipName);
-			return clip ? clip.length : 0;
+			return GetClip(clipName).length;
 		}
 	}
 }

@@ -14,5 +14,11 @@ namespace UnityEngine
 		{
 			get { return m_Length; }
 		}
+
+		// A silent clip of lengthSamples / frequency seconds.
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, m_Length = (float)lengthSamples / frequency };
+		}
 	}
 }
