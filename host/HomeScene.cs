@@ -56,6 +56,7 @@ namespace RenteNixHost
 		static void Complete(HomeController hc)
 		{
 			hc.bonusButton.AddComponent<Highlight>();
+			hc.getBonusTextMesh.transform.SetParent(hc.bonusButton.transform, false);
 			foreach (Component c in new Component[] { hc.coinsMegaEffect, hc.coinsEffectDailyBonus, hc.newLimitedOffer })
 				c.gameObject.SetActive(false);
 			hc.tournamentUnlock.SetActive(false);

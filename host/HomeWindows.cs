@@ -43,7 +43,20 @@ namespace RenteNixHost
 			foreach (RateUsWindow w in windows.GetComponentsInChildren<RateUsWindow>(true))
 				w.rateStars = Items<tk2dSprite>(w, "rateStar", 5).ToArray();
 			foreach (DailyBonus w in windows.GetComponentsInChildren<DailyBonus>(true))
+			{
 				w.bonusGames.AddRange(Items<DailyBonusGame>(w, "bonusGame", 3));
+				// One start button, moved to the picked game; the prize texts turn with the wheel.
+				w.bonusStartButton = Host.Obj("bonusStartButton", w.gameObject, typeof(AlphaHelper), typeof(tk2dUIItem), typeof(tk2dSprite)).GetComponent<AlphaHelper>();
+				w.bonusStart = w.bonusStartButton.GetComponent<tk2dUIItem>();
+				foreach (DailyBonusGame g in w.bonusGames)
+				{
+					g.startButton = w.bonusStartButton;
+					g.ram = Host.Obj("ram", g.gameObject, typeof(tk2dSprite));
+				}
+				w.wheel = Host.Obj("wheel", w.gameObject);
+				w.bet = Host.Obj("bet", w.wheel, typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
+				w.bet.transform.localPosition = new Vector3(0, 163, 0);
+			}
 			foreach (GoToWorldWindow w in windows.GetComponentsInChildren<GoToWorldWindow>(true))
 				w.worlds = Items<WorldItem>(w, "worldItem", Host.Config("worlds").Elements("world").Count()).ToArray();
 			foreach (FreeCoinsWindow w in windows.GetComponentsInChildren<FreeCoinsWindow>(true))
@@ -79,6 +92,8 @@ namespace RenteNixHost
 				Host.Bind(Host.Obj("helpButton", w.gameObject), w.gameObject, "OpenHelpUrl");
 				Host.Bind(Host.Obj("rateUsButton", w.rateGroup), w.gameObject, "OpenRateUsUrl");
 			}
+			foreach (DailyBonus w in windows.GetComponentsInChildren<DailyBonus>(true))
+				w.CFX_EffectPrefab.AddComponent<ParticleSystem>();
 			foreach (MachineInfoItem item in windows.GetComponentsInChildren<MachineInfoItem>(true))
 				item.icon.gameObject.AddComponent<Highlight>();
 			foreach (TournamentItem item in windows.GetComponentsInChildren<TournamentItem>(true))
