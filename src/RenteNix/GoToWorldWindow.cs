@@ -48,7 +48,9 @@ namespace RenteNix
 		
 		private void SetIcons()
 		{
-			if(gm.worlds.Count == 0 || worlds.Length == 0)
+			if(worlds.Length == 0)
+				return;
+			if(gm.worlds.Count == 0)
 			{
 				worlds[0].worldIcon.SetSprite(worldInfoCollectionData, "Map_comingSoon");
 				worlds[0].enabled = false;
@@ -60,7 +62,7 @@ namespace RenteNix
 			{			
 				worlds[0].worldIcon.SetSprite(worldInfoCollectionData, "world_prev");
 				
-				worlds[0].anotherWorldButton.gameObject.transform.localScale.Set(-1f, 1f, 1f);
+				worlds[0].anotherWorldButton.gameObject.transform.localScale = new Vector3(-1f, 1f, 1f);
 				
 				worlds[0].GotoWorldWindow = this;
 				worlds[0].gotoSpecific = true;
