@@ -28,6 +28,7 @@ namespace RenteNixHost
 			hc.machines = machines;
 			hc.uiCamera = Camera.main.GetComponent<tk2dUICamera>();
 			hc.machineIconPrefab = MachineIconPrefab();
+			hc.levelBonusPrefab = LevelBonusPrefab();
 			foreach (GameObject root in new[] { windows, home, machines, bg, loading })
 				Host.Fill(root);
 			HomeWindows.Complete(windows);
@@ -52,6 +53,22 @@ namespace RenteNixHost
 			return icon;
 		}
 
+		// A level bonus tile: its sprite, the lock with the level text, the take button; its path leads to it like a machine's.
+		static LevelBonus LevelBonusPrefab()
+		{
+			GameObject go = Prefab.Create("levelBonus");
+			go.AddComponent<tk2dSprite>();
+			LevelBonus bonus = go.AddComponent<LevelBonus>();
+			bonus.normalMaterial = new Material();
+			bonus.grayMaterial = new Material();
+			bonus.levelProgress = Host.Obj("levelProgress", go, typeof(LevelProgress), typeof(tk2dSprite)).GetComponent<LevelProgress>();
+			bonus.levelProgress.transform.localPosition = new Vector3(-180, 0, 0.2f);
+			Host.Fill(go);
+			Object.DestroyImmediate(bonus.levelProgressArrow);
+			bonus.unlockText.transform.SetParent(bonus.lockObj.transform, false);
+			return bonus;
+		}
+
 		// What the scene holds besides the filled fields.
 		static void Complete(HomeController hc)
 		{
@@ -61,6 +78,7 @@ namespace RenteNixHost
 			hc.tournamentUnlock.SetActive(false);
 			hc.tournamentsNumWinObj.SetActive(false);
 			hc.questButton.tag = "home_quest";
+			hc.gotoButton.transform.SetParent(hc.goToButtonObject.transform, false);
 			string[] buttons = { "freeCoinsButton", "ShowFreeCoins", "storeButton", "BuyItems", "storeBoostButton", "BuyBoostItems", "settingsButton", "ShowSettings" };
 			for (int i = 0; i < buttons.Length; i += 2)
 				Host.Bind(Host.Obj(buttons[i], hc.gameObject), hc.gameObject, buttons[i + 1]);

@@ -67,6 +67,8 @@ namespace RenteNixHost
 				item.world = null;
 				item.gameObject.AddComponent<BundleDownloader>();
 			}
+			foreach (GoToWorldWindow w in windows.GetComponentsInChildren<GoToWorldWindow>(true))
+				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "HideWindow");
 			foreach (QuestsMenuWindow w in windows.GetComponentsInChildren<QuestsMenuWindow>(true))
 			{
 				Host.Bind(w.royalTab.gameObject, w.gameObject, "ShowRoyal");

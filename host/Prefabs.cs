@@ -51,6 +51,9 @@ namespace RenteNixHost
 				parallax.transforms.Add(tile.transform);
 			}
 			Host.Fill(go);
+			// The path to the next world leads to its link and moves into the strip with it.
+			world.levelProgress.transform.SetParent(world.worldNext.transform, false);
+			world.levelProgress.transform.localPosition = new Vector3(-180, -30, 0);
 			if (index == 0)
 			{
 				Object.DestroyImmediate(world.worldPrev.gameObject);

@@ -312,6 +312,9 @@ namespace RenteNix
 				{
 					if (mi.unlockLevel == (int)ActualLevel && !mi.comingSoon && !GameManagerStatics.machinesToAnimate.Contains(mi.machineNumber))
 					{
+						// The first machine of a later world opens it: the link to it animates first (-1).
+						if (mi.world > 0 && mi.machineNumber == worlds[mi.world].firstMachine)
+							GameManagerStatics.machinesToAnimate.Add(-1);
 						GameManagerStatics.machinesToAnimate.Add(mi.machineNumber);
 						// A machine of another world is announced by the go-to-world window.
 						GameManagerStatics.showAnimWindowInMenu |= mi.world != WorldIndex;

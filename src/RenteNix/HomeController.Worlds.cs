@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace RenteNix
 {
-	// The world changes and the unlock animations of the home screen.
+	// The world changes, the level bonus tiles and the unlock animations of the home screen.
 	public partial class HomeController
 	{
 		private const float WorldOffset = 1268f;
@@ -12,7 +12,9 @@ namespace RenteNix
 		private const float WorldSwapLift = 800f;
 		private const float FirstWorldSlide = 1024f;
 		private const float FirstWorldTime = 1.5f;
-		private const float UnlockPulseTime = 2f;
+		private const float UnlockTime = 2f;
+
+		public LevelBonus levelBonusPrefab;
 
 		private float stripOffsetY;
 
@@ -25,46 +27,56 @@ namespace RenteNix
 			MonoSingletonPersistent<AdManager>.Instance.Init();
 		}
 
-		// A world was unlocked in the game: the next-world link pulses.
+		// A new world was opened in the game: the strip shows the next-world link, which pulses.
 		private IEnumerator AnimateWorldIcon()
 		{
 			GameManagerStatics.machinesToAnimate.RemoveAt(0);
 			while (!machinesCentered)
 				yield return null;
-			if (world.worldNext)
-				yield return StartCoroutine(PulseUnlocked(world.worldNext.gameObject));
+			if (world.worldNext && world.worldNext.gameObject.activeSelf)
+			{
+				machinesAnchor.SetOffsetX(-world.worldNext.transform.localPosition.x);
+				yield return StartCoroutine(Pulse(world.worldNext.gameObject.AddComponent<Highlight>()));
+			}
 		}
 
-		// A machine was unlocked in the game: the strip centres on its tile, which unlocks with a pulse.
+		// A machine was unlocked in the game: the strip centres on its tile, its path lights up, then the tile unlocks.
 		private IEnumerator AnimateNewMachine()
 		{
 			int number = GameManagerStatics.machinesToAnimate[0];
-			GameManagerStatics.machinesToAnimate.RemoveAt(0);
+			var icon = machineIcons.Find(m => m.machineInfo.machineNumber == number);
 			while (!machinesCentered)
 				yield return null;
-			var icon = machineIcons.Find(m => m.machineInfo.machineNumber == number);
-			if (!icon)
-				yield break;
 			CenterToMachine(icon.AssetNumber);
+			yield return new WaitForSeconds(1f);
+			if (icon.levelProgress)
+				yield return StartCoroutine(icon.levelProgress.AnimatePoints(UnlockTime, starEffectPrefab, null, tutorial, windows));
+			GameManagerStatics.machinesToAnimate.Remove(number);
 			icon.RefreshInfo();
-			yield return StartCoroutine(PulseUnlocked(icon.gameObject));
+			// Points that a tutorial or a window kept AnimatePoints from lighting.
+			if (icon.levelProgress)
+				icon.levelProgress.RefreshPoints();
+			yield return StartCoroutine(Pulse(icon.highlight));
 		}
 
-		private IEnumerator PulseUnlocked(GameObject go)
+		private IEnumerator Pulse(Highlight highlight)
 		{
-			if (!go.activeInHierarchy)
-				yield break;
-			var highlight = go.GetComponent<Highlight>();
-			bool added = !highlight;
-			if (added)
-				highlight = go.AddComponent<Highlight>();
 			highlight.StartEffect(HighlightMode.pulse);
-			yield return new WaitForSeconds(UnlockPulseTime);
-			if (!highlight)
-				yield break;
+			yield return new WaitForSeconds(UnlockTime);
 			highlight.StopEffect();
-			if (added)
-				Destroy(highlight);
+		}
+
+		// The tile of a machine's level bonus, in the strip before the machine; returns the bonus level, where the machine's path starts.
+		private int AddLevelBonus(MachineInfo mi, int prevLevel, int slot)
+		{
+			var bonus = Instantiate(levelBonusPrefab);
+			bonus.name = "bonus" + mi.machineNumber;
+			bonus.transform.parent = machines.transform;
+			bonus.transform.localPosition = new Vector3(slot * machineDiff, 0, 0);
+			bonus.levelProgressArrow = levelProgressArrow;
+			bonus.Init(mi.machineNumber, mi.bonusCoins, coinsEffect, prevLevel, mi.bonusLevel);
+			machineList.Add(bonus.gameObject);
+			return mi.bonusLevel;
 		}
 
 		// Lifts the strip out of view; OnMachinesUp then rebuilds it for the new world.

@@ -1049,6 +1049,8 @@ namespace RenteNix
                 {
                     continue;
                 }
+                if (minfo.bonusCoins > 0)
+                    lastLevel = AddLevelBonus(minfo, lastLevel, num++);
                 var machIcon = Instantiate(machineIconPrefab);
                 machIcon.levelProgressArrow = levelProgressArrow;
                 machIcon.levelProgress = world.levelProgress;
@@ -1090,6 +1092,8 @@ namespace RenteNix
                 world.worldNext.transform.SetParent(machines.transform);
                 world.worldNext.transform.localPosition = new Vector3(num * machineDiff + 20f, machinesPosY + 50f, 0);
                 world.worldNext.gameObject.SetActive(true);
+                if (!WorldAnother.IsWorldOpen(actWorld + 1))
+                    world.ShowDisabledStateInNext();
             }
 
             world.InitLevelProgress(levelProgressArrow, true);
@@ -1636,6 +1640,7 @@ namespace RenteNix
             if (!wannaSliding && !inSlide && !Mathf.Approximately(slideSpeed, 0))
             {
                 inSlide = true;
+                slidingMachines = true;
                 LeanTween.cancel(machines);
                 // slidingMachines stays true until the decay ends, so other code keeps treating
                 // the strip as moving until it stops.

@@ -19,6 +19,9 @@ namespace RenteNix
 		public string banner;
 		public bool specialGame;
 		public SpecialGameType specialGameType;
+		// A level bonus tile before the machine in the strip: its level and coins (0: none).
+		public int bonusLevel;
+		public int bonusCoins;
 
 		public MachineInfo(XElement xel)
 		{
@@ -35,6 +38,8 @@ namespace RenteNix
 			banner = xel.StringAttribute("banner");
 			specialGameType = (SpecialGameType)Enum.Parse(typeof(SpecialGameType), xel.StringAttribute("specialGameType") ?? "none");
 			specialGame = specialGameType != SpecialGameType.none;
+			bonusLevel = xel.IntAttribute("bonusLevel");
+			bonusCoins = xel.IntAttribute("bonusCoins");
 		}
 	}
 }

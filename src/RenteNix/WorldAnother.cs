@@ -14,21 +14,10 @@ namespace RenteNix
 
 		void Awake()
 		{
-			button.OnClick += OnTap;
-		}
-
-		void Start()
-		{
-			// Its world is the parent, or (once moved into the strip) the world the home screen shows.
+			// Still under its world here: InitMachines moves it into the strip later.
 			var world = GetComponentInParent<World>();
-			var home = Home;
-			if (!world && home)
-				world = home.windows.goToWorld.CurrentWorld;
-			if (!world)
-				return;
-			isNext = world.worldNext == this;
-			if (!IsWorldOpen(world.worldIndex + (isNext ? 1 : -1)))
-				ShowDisabledState();
+			isNext = world && world.worldNext == this;
+			button.OnClick += OnTap;
 		}
 
 		// Grey and not tappable: the world there is not open yet.
@@ -38,14 +27,9 @@ namespace RenteNix
 			icon.color = Color.gray;
 		}
 
-		private HomeController Home
-		{
-			get { return Utils.FindComponentByObjectTag<HomeController>("homeController"); }
-		}
-
 		private void OnTap()
 		{
-			var home = Home;
+			var home = Utils.FindComponentByObjectTag<HomeController>("homeController");
 			if (disabled || HomeController.slidingMachines || !home)
 				return;
 			if (isNext)
