@@ -665,9 +665,34 @@ namespace RenteNix
             CheckHit(true);
         }
 
+        // A hit that is not forced waits a minute after the last one.
+        private float lastHitTime = -60f;
+
         public void CheckHit(bool force = false)
         {
+            if (!force && Time.time - lastHitTime < 60f)
+                return;
+            lastHitTime = Time.time;
+            if (Utils.IsOffline())
+            {
+                OnHit(null);
+                return;
+            }
+            string query = HTTP.Query(gm.onlineInfo.UserId, "sid", gm.onlineInfo.SID, "name", gm.DisplayPlayerName,
+                "fcbid", gm.FcbId, "level", (int) gm.ActualLevel);
+            httpHitter.StartCoroutine(HTTP.Post(gm.urls.Get("serverHit"), query, OnHit));
+        }
 
+        private void OnHit(string answer)
+        {
+            var result = new XMLResult(answer);
+            if (result.IsOK)
+                gm.onlineInfo.Load(result.Root);
+            else
+                gm.onlineInfo.SetOffline();
+            int actIndex;
+            leagueIcon.SetSprite("league_" + gm.league.GetActualLeague(out actIndex).Value.name.ToLower());
+            RefreshOnlineInfo();
         }
 
         public void RefreshFreeCoins()
@@ -1931,6 +1956,7 @@ namespace RenteNix
 
         private void ShowPlayerProfile()
         {
+            windows.ShowWindow(WindowType.profile);
         }
 
         private void ShowFreeCoins()
