@@ -79,6 +79,17 @@ namespace RenteNixHost
 				Host.Bind(Host.Obj("helpButton", w.gameObject), w.gameObject, "OpenHelpUrl");
 				Host.Bind(Host.Obj("rateUsButton", w.rateGroup), w.gameObject, "OpenRateUsUrl");
 			}
+			foreach (ProfileWindow w in windows.GetComponentsInChildren<ProfileWindow>(true))
+			{
+				// Page 1: the stats; page 2: the standings, rows shown within 250 of its middle, the first one on top.
+				w.statsGroup.transform.SetParent(w.page1.transform, false);
+				w.leaguePostionInfoText.transform.SetParent(w.page2.transform, false);
+				w.leaguePositionItems.transform.SetParent(w.page2.transform, false);
+				w.leaguePosItem.transform.SetParent(w.leaguePositionItems.transform, false);
+				w.leaguePosItem.transform.localPosition = new Vector3(0, 220, 0);
+				UnityEngine.Object.DestroyImmediate(w.leaguePosItem.leaguePositionObject);
+				w.leaguePosItem.leaguePositionObject = w.page2;
+			}
 			foreach (MachineInfoItem item in windows.GetComponentsInChildren<MachineInfoItem>(true))
 				item.icon.gameObject.AddComponent<Highlight>();
 			foreach (TournamentItem item in windows.GetComponentsInChildren<TournamentItem>(true))

@@ -20,11 +20,11 @@ namespace RenteNix
 			RememberStart();
 		}
 
-		// The current position becomes the start (the top of the list).
+		// Back to the start (the top of the list).
 		public void InitPositionToMax()
 		{
-			startKnown = false;
 			RememberStart();
+			gameObject.SetLocalPositionY(startY);
 			if (slider)
 				slider.InitPositionToMax();
 		}

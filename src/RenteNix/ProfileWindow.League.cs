@@ -14,7 +14,7 @@ namespace RenteNix
 		private Vector3 leagueRowStart;
 		private bool leagueRowStartKnown;
 
-		// Readies the standings for a new answer: the old rows go, the list scrolls with the drag.
+		// Readies the standings for a new answer: the old rows go, the template hides, the list scrolls with the drag.
 		private void Init()
 		{
 			if (!leagueRowStartKnown)
@@ -25,7 +25,7 @@ namespace RenteNix
 			leaguePositionItems.OnUpdatePosition = UpdateLeaguePositionItems;
 			leaguPosFocus.SetParent(leaguePositionItems.gameObject);
 			leaguPosFocus.Deactivate();
-			for (int i = 1; i < addedItems.Count; i++)
+			for (int i = 0; i < addedItems.Count; i++)
 				Destroy(addedItems[i].gameObject);
 			addedItems.Clear();
 			leaguePosItem.gameObject.Deactivate();
@@ -46,7 +46,8 @@ namespace RenteNix
 			foreach (var user in league.Elements("user"))
 			{
 				int i = addedItems.Count;
-				var item = i == 0 ? leaguePosItem : Instantiate(leaguePosItem);
+				// Fresh clones of the hidden template: a row keeps its last shown state for CheckActivation.
+				var item = Instantiate(leaguePosItem);
 				item.transform.SetParent(leaguePosItem.transform.parent, false);
 				item.transform.localPosition = leagueRowStart - new Vector3(0, i * LeagueRowHeight, 0);
 				item.transform.localScale = leaguePosItem.transform.localScale;

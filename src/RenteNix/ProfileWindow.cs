@@ -294,6 +294,7 @@ namespace RenteNix
 		{
 			if (!texture)
 				return;
+			this.playerFoto.GetComponent<Renderer>().material.mainTexture = texture;
 		}
 
 		public void ShowWinEffect(Vector3 pos, System.Action OnEnd)
@@ -417,9 +418,9 @@ namespace RenteNix
 			// so it follows any shrinking above.
 			posTrendPos.x = this.playerPosition.GetComponent<Renderer>().bounds.max.x + 12.0f;
 			this.playerPositionTrend.transform.position = posTrendPos;
-			if (!(this.playerPosition.text.IndexOf("offline") > -1)) 
+			if (this.playerPosition.text.IndexOf("offline") > -1) 
 			{
-				this.playerPositionTrend.gameObject.Activate ();
+				this.playerPositionTrend.gameObject.Deactivate ();
 			}
 			
 			long leaguePoints = (long)gm.league.LeaguePoints;
@@ -482,6 +483,7 @@ namespace RenteNix
 		private void CallErrorCallback()
 		{
 			this.leaguePostionInfoText.text = MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.Error");
+			this.leaguePostionInfoText.gameObject.Activate();
 		}
 
 		IEnumerator HitForLeagueInfo()
