@@ -28,10 +28,23 @@ namespace RenteNixHost
 		static GameObject Tutorial()
 		{
 			GameObject go = Prefab.Create("tutorial");
-			go.AddComponent<Tutorial>();
+			Tutorial tut = go.AddComponent<Tutorial>();
+			// The shade, the arrow and the queen with her text start hidden; each fades in with its sprite.
+			tut.shade = Part(go, "shade");
+			tut.arrow = Part(go, "arrow");
+			tut.queen = Part(go, "queen");
+			tut.tutText = Host.Obj("tutText", tut.queen.gameObject, typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
 			Host.Fill(go);
 			Host.SetLayer(go, "tutorial");
 			return go;
+		}
+
+		static AlphaHelper Part(GameObject parent, string name)
+		{
+			GameObject go = Host.Obj(name, parent, typeof(AlphaHelper), typeof(tk2dSprite));
+			go.GetComponent<tk2dSprite>().SetSprite("tutorial_" + name);
+			go.SetActive(false);
+			return go.GetComponent<AlphaHelper>();
 		}
 
 		// The world: its links to the neighbour worlds, the level progress line and three parallax tiles.
