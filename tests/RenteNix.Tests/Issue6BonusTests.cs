@@ -11,12 +11,13 @@ namespace RenteNix.Tests
 	{
 		const string Window = "windows/dailyBonus";
 
-		// Stored times relative to now: the last timed bonus and the last daily bonus (first tutorial step done).
+		// Stored times relative to now: the last timed bonus and the last daily bonus (the level-1 tutorial steps done).
 		static Action Times(double bonusMinutesAgo, double dailyDaysAgo)
 		{
 			return () =>
 			{
 				PlayerPrefs.SetInt("tut_home_play_machine_1", 1);
+				PlayerPrefs.SetInt("tut_home_machine_info", 1);
 				PlayerPrefs.SetString("lastLevelSelectBonusTime", DateTime.Now.AddMinutes(-bonusMinutesAgo).Ticks.ToString());
 				PlayerPrefs.SetString("newDailyBonusDate", DateTime.Now.AddDays(-dailyDaysAgo).Ticks.ToString());
 			};
