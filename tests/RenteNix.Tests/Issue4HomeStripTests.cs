@@ -60,14 +60,18 @@ namespace RenteNix.Tests
 			using (var run = Returning(12))
 			{
 				float start = Strip(run);
+				// The drag moves it 90 (the first 10 only start the slide), then it glides on.
 				run.Drag(-100);
-				Assert.Equal(start - 90, Strip(run), 1);
+				Assert.True(Strip(run) < start - 90);
 				run.Drag(3000);
+				run.Wait(1.5f);
 				float left = Strip(run);
 				Assert.InRange(run.Find("machines/mach1").transform.position.x, 512 - 300, 512);
 				run.Drag(300);
-				Assert.Equal(left, Strip(run));
+				run.Wait(1.5f);
+				Assert.Equal(left, Strip(run), 0);
 				run.Drag(-6000);
+				run.Wait(1.5f);
 				Assert.InRange(run.Find("machines/worldNext").transform.position.x, 512, 512 + 600);
 				// A flick: the finger lifts while it moves; the strip glides on and a tap meanwhile is ignored.
 				TouchScreen.Queue(Enumerable.Range(0, 7).Select(i => new[] { TouchScreen.Make(i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved, new Vector2(512 + 40 * i, 400)) }));

@@ -29,9 +29,10 @@ namespace UnityEngine.StandIn
 			frames = frames < 1 ? 1 : frames;
 			var list = new List<Touch[]> { new[] { Make(TouchPhase.Began, from) } };
 			var step = new Vector2(dx / frames, 0f);
-			for (int i = 1; i <= frames; i++)
+			// The finger lifts while it moves (the last step is the Ended frame), as in a flick.
+			for (int i = 1; i < frames; i++)
 				list.Add(new[] { Make(TouchPhase.Moved, from + step * i, step) });
-			list.Add(new[] { Make(TouchPhase.Ended, from + step * frames) });
+			list.Add(new[] { Make(TouchPhase.Ended, from + step * frames, step) });
 			Queue(list);
 		}
 
