@@ -91,6 +91,9 @@ namespace RenteNixHost
 			hc.newLimitedOffer.gameObject.AddComponent<tk2dSprite>().SetSprite("newLimitedOffer");
 			hc.tournamentUnlock.SetActive(false);
 			hc.tournamentsNumWinObj.SetActive(false);
+			// The badges hold their numbers.
+			hc.questNumberText.transform.SetParent(hc.questNumero.transform, false);
+			hc.tournamentsNumWinText.transform.SetParent(hc.tournamentsNumWinObj.transform, false);
 			hc.questButton.tag = "home_quest";
 			hc.gotoButton.transform.SetParent(hc.goToButtonObject.transform, false);
 			string[] buttons = { "freeCoinsButton", "ShowFreeCoins", "storeButton", "BuyItems", "storeBoostButton", "BuyBoostItems", "settingsButton", "ShowSettings" };

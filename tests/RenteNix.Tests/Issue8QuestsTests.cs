@@ -52,7 +52,7 @@ namespace RenteNix.Tests
 			Assert.Equal(credits, run.Text("homeController/creditsText"));
 			run.Restart();
 			run.Wait(3);
-			Assert.Equal("0", run.Text("homeController/questNumberText"));
+			Assert.Equal("0", run.Text("homeController/questNumero/questNumberText"));
 			OpenMenu(run);
 		}
 
@@ -67,7 +67,7 @@ namespace RenteNix.Tests
 		{
 			using (var run = Start("SPINS", 120))
 			{
-				Assert.Equal("1", run.Text("homeController/questNumberText"));
+				Assert.Equal("1", run.Text("homeController/questNumero/questNumberText"));
 				OpenMenu(run);
 				Assert.Equal("100 / 100", run.Text(Royal + "SPINS/progressText"));
 				Assert.True(run.Tap(Royal + "SPINS/claimButton"));
@@ -76,7 +76,7 @@ namespace RenteNix.Tests
 				Assert.True(run.Tap("windows/questsMenu/closeButton"));
 				run.Wait(1);
 				Assert.Equal("$6,000", run.Text("homeController/creditsText"));
-				Assert.Equal("0", run.Text("homeController/questNumberText"));
+				Assert.Equal("0", run.Text("homeController/questNumero/questNumberText"));
 				Assert.False(run.Find("homeController/questNumero").activeSelf);
 			}
 		}
@@ -163,7 +163,7 @@ namespace RenteNix.Tests
 		{
 			using (var run = Start("SPINS", 10000))
 			{
-				Assert.Equal("3", run.Text("homeController/questNumberText"));
+				Assert.Equal("3", run.Text("homeController/questNumero/questNumberText"));
 				OpenMenu(run);
 				for (int i = 0; i < 3; i++)
 					Assert.True(run.Tap(Royal + "SPINS/claimButton"));

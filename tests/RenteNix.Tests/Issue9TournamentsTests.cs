@@ -78,7 +78,7 @@ namespace RenteNix.Tests
 				run.Wait(3);
 				Assert.Equal("2", run.Text("homeController/tournamentsPlayersText"));
 				Assert.True(run.Find("homeController/tournamentsPlayersBubble").activeInHierarchy);
-				Assert.Equal("1", run.Text("homeController/tournamentsNumWinText"));
+				Assert.Equal("1", run.Text("homeController/tournamentsNumWinObj/tournamentsNumWinText"));
 				Assert.True(run.Find("homeController/tournamentsNumWinObj").activeSelf);
 			}
 		}
