@@ -25,6 +25,7 @@ namespace SolvoTix
 		public int counter = -1;
 
 		bool active = false;
+		int left;
 		public void StartBlinking()
 		{
 			this.StartBlinking(this.counter);
@@ -47,7 +48,7 @@ namespace SolvoTix
 				this.inited = true;
 			}
 			
-			this.counter = count;
+			this.left = count;
 			this.active = true;
 			this.Reset();
 			this.SetMinAlpha();
@@ -66,16 +67,16 @@ namespace SolvoTix
 
 		void SetMinAlpha()
 		{
-			if(!this.active || this.counter == 0)
+			if(!this.active || this.left == 0)
 				return;
 
 			LeanTween.alpha(this.rectTransform,this.minAlpha,deltaTime).setOnComplete(this.SetMaxAlpha).init();
-			if(this.counter > 0) this.counter--;
+			if(this.left > 0) this.left--;
 		}
 		void SetMaxAlpha()
 		{
 			// On the last cycle or after a stop, fade back to the starting alpha and end the loop.
-			if(!this.active || this.counter == 0)
+			if(!this.active || this.left == 0)
 			{
 				LeanTween.alpha(this.rectTransform, this.defaultAlpha, deltaTime).init();
 				this.active = false;

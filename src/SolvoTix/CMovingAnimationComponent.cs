@@ -12,6 +12,7 @@ namespace SolvoTix
 		Vector2 deltaPosition;
 		bool inited = false;
 		bool active = false;
+		int left;
 		
 		Vector2 defaultPosition;
 		Vector2 newPosition;
@@ -47,7 +48,7 @@ namespace SolvoTix
 				this.Reset();
 			}
 			
-			this.counter = count;
+			this.left = count;
 			this.active = true;
 
 			this.Move();
@@ -65,16 +66,16 @@ namespace SolvoTix
 		
 		void Move()
 		{
-			if(!this.active || this.counter == 0)
+			if(!this.active || this.left == 0)
 				return;
 			
 			LeanTween.moveLocal(this.gameObject, this.newPosition, deltaTime).setOnComplete(this.MoveBack).init();
-			if(this.counter > 0) this.counter--;
+			if(this.left > 0) this.left--;
 		}
 		void MoveBack()
 		{
 			// On the last cycle or after a stop, return to the start position and end the loop.
-			if(!this.active || this.counter == 0)
+			if(!this.active || this.left == 0)
 			{
 				LeanTween.moveLocal(this.gameObject,this.defaultPosition, deltaTime).init();
 				this.active = false;

@@ -28,6 +28,7 @@ namespace SolvoTix
 		bool autoActive = true;
 
 		bool active = false;
+		int left;
 
 		public void StartPulse()
 		{
@@ -54,7 +55,7 @@ namespace SolvoTix
 				this.Reset();
 			}
 			
-			this.counter = count;
+			this.left = count;
 			this.active = true;
 			this.PulseUp();
 		}
@@ -75,17 +76,17 @@ namespace SolvoTix
 	
 		void PulseUp()
 		{
-			if(!this.active || this.counter == 0)
+			if(!this.active || this.left == 0)
 				return;
 
 			// With ignoreTimescale the tween keeps running while timeScale is zero.
 			LeanTween.scale(this.gameObject, this.pulseScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).setOnComplete(this.PulseDown).init();
-			if(this.counter > 0) this.counter--;
+			if(this.left > 0) this.left--;
 		}
 		void PulseDown()
 		{
 			// On the last cycle or after a stop, scale back to the start value and end the loop.
-			if(!this.active || this.counter == 0)
+			if(!this.active || this.left == 0)
 			{
 				LeanTween.scale(this.gameObject, this.defaultScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).init();
 				this.active = false;

@@ -25,7 +25,7 @@ namespace SolvoTix
 			// starts false.
 			soundObject = new CSoundObject(
 				pSourceSoundObject.soundName,
-				pSourceSoundObject.sourceAS.volume,
+				pSourceSoundObject.volume,
 				pSourceSoundObject.clip,
 				pSourceSoundObject.sourceAS.spatialBlend,
 				gameObject

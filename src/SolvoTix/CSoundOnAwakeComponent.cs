@@ -9,6 +9,7 @@ namespace SolvoTix
 
 		void Awake()
 		{
+			MonoSingletonPersistent<CSoundController>.GetInstance().PlaySound2D(soundName);
 		}
 	}
 }

@@ -55,6 +55,7 @@ namespace SolvoTix
 			// Overwrites seconds, so a later restart from OnEnable uses the last value passed in.
 			this.actualSeconds = this.seconds = pSeconds;
 			this.counting = true;
+			this.StopAllCoroutines();
 			this.Timer(this.TimerUpdate,0f,1f,true);
 		}
 
@@ -66,6 +67,7 @@ namespace SolvoTix
 			if(this.actualSeconds == 0)
 			{
 				this.counting = false;
+				this.StopAllCoroutines();
 				if(this.countDownFinished != null)
 				{
 					this.countDownFinished.Invoke();

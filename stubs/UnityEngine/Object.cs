@@ -83,7 +83,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t)
 		{
 			if (!IsNull(obj))
-				Engine.QueueDestroy(obj, Time.time + Math.Max(0f, t));
+				Engine.QueueDestroy(obj, Time.scaledTime + Math.Max(0f, t));
 		}
 
 		public static void DestroyImmediate(Object obj)
