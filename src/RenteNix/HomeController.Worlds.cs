@@ -12,6 +12,9 @@ namespace RenteNix
 		private const float WorldSwapLift = 800f;
 		private const float FirstWorldSlide = 1024f;
 		private const float FirstWorldTime = 1.5f;
+
+		// The strip is built and centred (the loading screen waits for it).
+		public bool MachinesCentered { get { return machinesCentered; } }
 		private const float UnlockTime = 2f;
 
 		public LevelBonus levelBonusPrefab;

@@ -24,12 +24,12 @@ namespace RenteNix
 
 		IEnumerator Start()
 		{
-			// At home the screen hides once the machine strip is built, then the home screen is told it is visible.
+			// At home the screen hides once the machine strip is built and centred, then the home screen is told it is visible.
 			var home = Utils.FindComponentByObjectTag<HomeController>("homeController");
 			if (!home)
 				yield break;
 			float waited = 0;
-			while (home && home.machineIcons.Count == 0 && waited < MaxHomeWait)
+			while (home && !home.MachinesCentered && waited < MaxHomeWait)
 			{
 				waited += Time.deltaTime;
 				yield return null;

@@ -38,11 +38,9 @@ namespace RenteNix.Tests
 			using (var run = new GameRun())
 			{
 				run.Wait(3);
-				// The daily bonus comes first: no step while its window is open.
-				Assert.Null(Tut(run));
-				Assert.True(run.Tap("windows/dailyBonus/closeButton"));
-				run.Wait(3);
+				// The first step comes before any window (the daily bonus waits for the tutorial).
 				Assert.Equal("Tap here to play your first machine!", Tut(run));
+				Assert.False(run.Find("windows/dailyBonus").activeSelf);
 				GameObject play = run.Find("machines/mach1/playButton");
 				Assert.Equal(play.transform.position.x, run.Find("tutorial(Clone)/spotlight").transform.position.x);
 				Assert.True(run.Find("tutorial(Clone)/shade").activeSelf);

@@ -233,7 +233,12 @@ namespace RenteNix.Tests
 		// The machine scene of machine 1 for a level 1 player with these credits, betting a tenth of the max bet.
 		static GameRun Machine(string credits)
 		{
-			var run = new GameRun(() => PlayerPrefs.SetString("credits", credits));
+			var run = new GameRun(() =>
+			{
+				PlayerPrefs.SetString("credits", credits);
+				PlayerPrefs.SetInt("tut_home_play_machine_1", 1);
+				PlayerPrefs.SetInt("tut_home_machine_info", 1);
+			});
 			run.Wait(3);
 			Assert.True(run.Tap("machines/mach1"));
 			run.Wait(1);

@@ -36,7 +36,12 @@ namespace RenteNix.Tests
 		[Fact]
 		public void UnlockedTileLoadsTheMachineAndGoHomeKeepsTheCredits()
 		{
-			using (var run = new GameRun(() => PlayerPrefs.SetString("credits", "7777")))
+			using (var run = new GameRun(() =>
+			{
+				PlayerPrefs.SetString("credits", "7777");
+				PlayerPrefs.SetInt("tut_home_play_machine_1", 1);
+				PlayerPrefs.SetInt("tut_home_machine_info", 1);
+			}))
 			{
 				run.Wait(3);
 				Assert.True(run.Tap("machines/mach1"));
