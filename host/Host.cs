@@ -191,7 +191,7 @@ namespace RenteNixHost
 		{
 			foreach (FieldInfo f in b.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
-				bool serialized = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField));
+				bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField));
 				if (!serialized || !owned.Any(t => t.IsAssignableFrom(f.FieldType)) || f.Name.EndsWith("Prefab") || f.GetValue(b) as UnityEngine.Object != null)
 					continue;
 				GameObject go = Obj(f.Name, b.gameObject, f.FieldType);
