@@ -19,6 +19,7 @@ namespace BestHTTP
 		static readonly HttpClient client = new HttpClient();
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		Task<HTTPResponse> task;
+		int sentFrame;
 
 		public HTTPRequest(Uri uri) : this(uri, HTTPMethods.Get, null) { }
 		public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback) : this(uri, HTTPMethods.Get, callback) { }
@@ -52,6 +53,7 @@ namespace BestHTTP
 				return this;
 			}
 			State = HTTPRequestStates.Processing;
+			sentFrame = UnityEngine.Time.frameCount;
 			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(MethodType.ToString().ToUpperInvariant()), Uri);
 			if (fields.Count > 0 && MethodType != HTTPMethods.Get && MethodType != HTTPMethods.Head)
 			{
@@ -74,13 +76,14 @@ namespace BestHTTP
 		}
 
 		// On the main thread: takes the result once the request is done and runs the callback; true when done.
+		// As in the library, never in the frame that sent it.
 		internal bool Poll()
 		{
 			if (IsDone)
 			{
 				return true;
 			}
-			if (task == null || !task.IsCompleted)
+			if (task == null || !task.IsCompleted || UnityEngine.Time.frameCount <= sentFrame)
 			{
 				return false;
 			}
