@@ -15,9 +15,17 @@ namespace RenteNix
 			}
 		}
 
-		// Saves the player and goes back to the home screen.
+		// Saves the player and goes back to the home screen. A round still running gets its points to the server and
+		// is left (the lobby pays in coins); the tournaments menu brings the player back to it.
 		public void GoHome()
 		{
+			if (gm.TournamentMode)
+			{
+				TournamentWindow panel = FindObjectOfType<TournamentWindow>();
+				if (panel)
+					panel.WannaHit(true);
+				gm.ClearTournament();
+			}
 			gm.SaveStats();
 			Storage.Save();
 			Application.LoadLevel("home");

@@ -140,6 +140,35 @@ namespace RenteNix.Tests
 			}
 		}
 
+		// Home before the round ends: the last points reach the server, the lobby shows and pays the coins, "Back" returns with the points.
+		[Fact]
+		public void GoingHomeMidRoundKeepsCoinsAndPoints()
+		{
+			using (var run = Start())
+			{
+				OpenMenu(run);
+				Assert.True(run.Tap("windows/tournaments/tournamentItem/playButton"));
+				run.Wait(5);
+				run.Send("GameManager", "IncActualCredits", "500");
+				run.Send("gameController", "GoHome");
+				run.Wait(3);
+				Assert.Equal("$45,000", run.Text("homeController/creditsText"));
+				Assert.Equal(5500, run.Server.Tournaments.Single(t => t.Id == "low203-1").Entry("u-alice").Points);
+				long bonus = Object.FindObjectOfType<GameManager>().GetTimeBonus(30);
+				Assert.True(run.Tap("homeController/bonusButton"));
+				run.Wait(3);
+				string coins = Utils.GetNumberWithSign(45000 + bonus);
+				Assert.Equal(coins, run.Text("homeController/creditsText"));
+				OpenMenu(run);
+				Assert.Equal(coins, run.Text("windows/tournaments/creditsText"));
+				Assert.Equal("5,500", run.Text("windows/tournaments/tournamentItem/buyInText"));
+				Assert.True(run.Tap("windows/tournaments/tournamentItem/playButton"));
+				run.Wait(5);
+				Assert.Equal(5500, (int)GameManagerStatics.tournamentCredits);
+				Assert.Equal((45000 + bonus).ToString(), PlayerPrefs.GetString("credits"));
+			}
+		}
+
 		// A prize claimed before (another device) is refused: the window says so and OK pays nothing.
 		[Fact]
 		public void RefusedClaimPaysNothing()
