@@ -89,9 +89,38 @@ namespace RenteNixHost
 			return "unknown command: " + commandLine.Trim() + " (tap PATH, send PATH METHOD [ARG], drag DX, wait SECONDS, screen, quit)";
 		}
 
+		// NAME#N in a path: the Nth (from 1) of the same-named siblings.
 		public static GameObject Find(string path)
 		{
-			return Player.FindByPath(path);
+			if (path == null || !path.Contains("#"))
+				return Player.FindByPath(path);
+			Transform t = null;
+			foreach (string part in path.Split('/'))
+			{
+				string[] p = part.Split('#');
+				int n = p.Length > 1 && int.TryParse(p[1], out n) ? n : 1;
+				if ((t = Children(t).Where(c => c.name == p[0]).Skip(n - 1).FirstOrDefault()) == null)
+					return null;
+			}
+			return t.gameObject;
+		}
+
+		// The live objects under parent (null: the roots), in child order.
+		static IEnumerable<Transform> Children(Transform parent)
+		{
+			return parent == null ? Player.SceneObjects().Where(g => g.transform.parent == null).Select(g => g.transform) : parent.Cast<Transform>().Where(c => c != null);
+		}
+
+		// The object's path, with #N after the second and later of same-named siblings.
+		static string Path(GameObject go)
+		{
+			string path = null;
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				int n = Children(t.parent).Where(c => c.name == t.name).ToList().IndexOf(t);
+				path = t.name + (n > 0 ? "#" + (n + 1) : "") + (path == null ? "" : "/" + path);
+			}
+			return path;
 		}
 
 		// A touch at the item's screen position and the item's click; false when the item takes no tap.
@@ -150,9 +179,9 @@ namespace RenteNixHost
 		{
 			var lines = new List<string>();
 			foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
-				lines.Add(Player.Path(t.gameObject) + ": \"" + t.text + "\"");
+				lines.Add(Path(t.gameObject) + ": \"" + t.text + "\"");
 			foreach (tk2dBaseSprite s in UnityEngine.Object.FindObjectsOfType<tk2dBaseSprite>())
-				lines.Add(Player.Path(s.gameObject) + " [" + s.CurrentSprite.name + "]");
+				lines.Add(Path(s.gameObject) + " [" + s.CurrentSprite.name + "]");
 			lines.Sort(StringComparer.Ordinal);
 			return string.Join("\n", lines);
 		}

@@ -20,9 +20,13 @@ namespace RenteNixHost
 			Player.OnLog += Print;
 			Host.Start(Path.GetFullPath(data));
 			string line;
+			int urls = 0;
 			while ((line = Console.ReadLine()) != null)
 			{
 				string output = Host.Run(line);
+				// The links the game opened meanwhile.
+				for (; urls < Player.OpenedUrls.Count; urls++)
+					Console.WriteLine("URL: " + Player.OpenedUrls[urls]);
 				if (output.Length > 0)
 					Console.WriteLine(output);
 				if (line.Trim() == "quit")
