@@ -57,6 +57,7 @@ namespace RenteNixHost
 			Host.Fill(go);
 			Object.DestroyImmediate(icon.levelProgress.gameObject);
 			Object.DestroyImmediate(icon.levelProgressArrow);
+			icon.unlockText.transform.SetParent(icon.lockBG.transform, false);
 			return icon;
 		}
 
@@ -94,6 +95,9 @@ namespace RenteNixHost
 			// The badges hold their numbers.
 			hc.questNumberText.transform.SetParent(hc.questNumero.transform, false);
 			hc.tournamentsNumWinText.transform.SetParent(hc.tournamentsNumWinObj.transform, false);
+			// The lock labels show with their locks.
+			hc.questUnlockTextMesh.transform.SetParent(hc.questUnlock.transform, false);
+			hc.tournamentUnlockTextMesh.transform.SetParent(hc.tournamentUnlock.transform, false);
 			hc.questButton.tag = "home_quest";
 			hc.gotoButton.transform.SetParent(hc.goToButtonObject.transform, false);
 			string[] buttons = { "freeCoinsButton", "ShowFreeCoins", "storeButton", "BuyItems", "storeBoostButton", "BuyBoostItems", "settingsButton", "ShowSettings" };

@@ -148,11 +148,16 @@ namespace RenteNixHost
 				item.icon.gameObject.AddComponent<Highlight>();
 			foreach (MachineInfoWindow w in windows.GetComponentsInChildren<MachineInfoWindow>(true))
 				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
+			// These close by their close button as the others do.
+			foreach (Window w in windows.GetComponentsInChildren<Window>(true))
+				if (w is FreeCoinsWindow || w is CoinStore || w is VideoRewardWindow || w is TournamentsMenuWindow)
+					Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
 			foreach (TournamentItem item in windows.GetComponentsInChildren<TournamentItem>(true))
 			{
 				item.normalMaterial = new Material();
 				item.grayMaterial = new Material();
 				item.gameObject.AddComponent<BundleDownloader>();
+				item.unlockLevelText.transform.SetParent(item.lockObject.transform, false);
 			}
 			int icons = Host.Config("quests").Descendants("collection").Max(c => (int)c.Attribute("needed"));
 			foreach (QuestsMenuWindow w in windows.GetComponentsInChildren<QuestsMenuWindow>(true))

@@ -50,11 +50,11 @@ namespace RenteNix.Tests
 				Assert.True(run.Tap("homeController/settingsButton"));
 				run.Wait(1);
 				Assert.True(run.Tap("windows/settings/languages/de"));
-				Assert.Equal("Ab Stufe 5", run.Text("homeController/tournamentUnlockTextMesh"));
+				Assert.Equal("Ab Stufe 5", run.Text("homeController/tournamentUnlock/tournamentUnlockTextMesh"));
 				Assert.False(Shown(run, "windows/settings/languages/en/highlight"));
 				run.Restart();
 				run.Wait(2);
-				Assert.Equal("Stufe 1", run.Text("machines/mach1/unlockText"));
+				Assert.Equal("Stufe 1", run.Text("machines/mach1/lockBG/unlockText"));
 				run.Tap("homeController/settingsButton");
 				run.Wait(1);
 				Assert.True(Shown(run, "windows/settings/languages/de/highlight"));
