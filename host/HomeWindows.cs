@@ -111,8 +111,6 @@ namespace RenteNixHost
 				Host.Bind(Host.Obj("rateUsButton", w.rateGroup), w.gameObject, "OpenRateUsUrl");
 				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
 			}
-			foreach (RateUsWindow w in windows.GetComponentsInChildren<RateUsWindow>(true))
-				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
 			foreach (EnterNameWindow w in windows.GetComponentsInChildren<EnterNameWindow>(true))
 				w.CFX_EffectPrefab.AddComponent<ParticleSystem>();
 			foreach (FreeCoinsItem item in windows.GetComponentsInChildren<FreeCoinsItem>(true))
@@ -146,11 +144,9 @@ namespace RenteNixHost
 			}
 			foreach (MachineInfoItem item in windows.GetComponentsInChildren<MachineInfoItem>(true))
 				item.icon.gameObject.AddComponent<Highlight>();
-			foreach (MachineInfoWindow w in windows.GetComponentsInChildren<MachineInfoWindow>(true))
-				Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
-			// These close by their close button as the others do.
+			// The windows with nothing else to complete: a close button each.
 			foreach (Window w in windows.GetComponentsInChildren<Window>(true))
-				if (w is FreeCoinsWindow || w is CoinStore || w is VideoRewardWindow || w is TournamentsMenuWindow)
+				if (w is RateUsWindow || w is MachineInfoWindow || w is FreeCoinsWindow || w is CoinStore || w is VideoRewardWindow || w is TournamentsMenuWindow)
 					Host.Bind(Host.Obj("closeButton", w.gameObject), w.gameObject, "WannaHideWindow");
 			foreach (TournamentItem item in windows.GetComponentsInChildren<TournamentItem>(true))
 			{
