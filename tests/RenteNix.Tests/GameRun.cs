@@ -47,6 +47,7 @@ namespace RenteNix.Tests
 		public void Wait(float seconds) { Host.Wait(seconds); }
 		public string Screen() { return Host.Screen(); }
 		public GameObject Find(string path) { return Host.Find(path); }
+		public bool Shown(string path) { return Find(path).activeInHierarchy; }
 
 		// The text of the text mesh at path, null when there is none.
 		public string Text(string path)

@@ -26,12 +26,6 @@ namespace RenteNix.Tests
 
 		static string Uid { get { return PlayerPrefs.GetString("online_uid"); } }
 
-		static bool Shows(GameRun run, string path)
-		{
-			GameObject go = run.Find(path);
-			return go != null && go.activeInHierarchy;
-		}
-
 		static string Sprite(GameRun run, string path)
 		{
 			return run.Find(path).GetComponent<tk2dSprite>().CurrentSprite.name;
@@ -63,19 +57,19 @@ namespace RenteNix.Tests
 		{
 			using (var run = Start())
 			{
-				Assert.False(Shows(run, "windows/newLeague"));
+				Assert.False(run.Shown("windows/newLeague"));
 				run.Server.SetLeaguePoints(Uid, 1500);
 				run.Tap("homeController/leagueItem");
 				run.Wait(3);
-				Assert.True(Shows(run, "windows/newLeague"));
+				Assert.True(run.Shown("windows/newLeague"));
 				Assert.Equal("You are now in the SILVER league!", run.Text("windows/newLeague/leagueText"));
 				Assert.Equal("league_silver", Sprite(run, "homeController/leagueIcon"));
 				run.Send("windows/newLeague", "HideWindow");
 				run.Wait(3);
-				Assert.False(Shows(run, "windows/newLeague"));
+				Assert.False(run.Shown("windows/newLeague"));
 				run.Restart();
 				run.Wait(5);
-				Assert.False(Shows(run, "windows/newLeague"));
+				Assert.False(run.Shown("windows/newLeague"));
 				Assert.Equal("league_silver", Sprite(run, "homeController/leagueIcon"));
 			}
 		}
@@ -124,13 +118,13 @@ namespace RenteNix.Tests
 			{
 				run.Tap("homeController/playerInfoButton");
 				run.Wait(2);
-				Assert.False(Shows(run, "windows/profile/playerPositionTrend"));
+				Assert.False(run.Shown("windows/profile/playerPositionTrend"));
 				run.Send("windows/profile", "HideWindow");
 				run.Server.SetLeaguePoints("rival", 100);
 				run.Tap("homeController/leagueItem");
 				run.Wait(1);
 				Assert.Equal("2.", run.Text("homeController/leaguePosition"));
-				Assert.True(Shows(run, "homeController/leagueTrend"));
+				Assert.True(run.Shown("homeController/leagueTrend"));
 				Assert.Equal("SipkaCervena", Sprite(run, "homeController/leagueTrend"));
 				run.Tap("homeController/playerInfoButton");
 				run.Wait(2);
@@ -141,7 +135,7 @@ namespace RenteNix.Tests
 				Assert.Equal("SipkaZelena", Sprite(run, "homeController/leagueTrend"));
 				run.Tap("homeController/leagueItem");
 				run.Wait(1);
-				Assert.False(Shows(run, "homeController/leagueTrend"));
+				Assert.False(run.Shown("homeController/leagueTrend"));
 			}
 		}
 
@@ -153,13 +147,13 @@ namespace RenteNix.Tests
 			{
 				run.Tap("homeController/playerInfoButton");
 				run.Wait(2);
-				Assert.False(Shows(run, "windows/profile/page2/leaguePostionInfoText"));
+				Assert.False(run.Shown("windows/profile/page2/leaguePostionInfoText"));
 				run.Send("windows/profile", "HideWindow");
 				run.Wait(1);
 				run.Server.Stop();
 				run.Tap("homeController/playerInfoButton");
 				run.Wait(2);
-				Assert.True(Shows(run, "windows/profile/page2/leaguePostionInfoText"));
+				Assert.True(run.Shown("windows/profile/page2/leaguePostionInfoText"));
 				Assert.Equal("Unable to connect", run.Text("windows/profile/page2/leaguePostionInfoText"));
 				Assert.DoesNotContain(Rows(run), r => r.gameObject.activeSelf);
 			}

@@ -23,11 +23,6 @@ namespace RenteNix.Tests
 			};
 		}
 
-		static bool Shown(GameRun run, string path)
-		{
-			return run.Find(path).activeInHierarchy;
-		}
-
 		static void SignIn(Action test)
 		{
 			PlayGamesPlatform.StandInAccount = new PlayGamesAccount("Player One", "100001", null);
@@ -51,13 +46,13 @@ namespace RenteNix.Tests
 				run.Wait(1);
 				Assert.True(run.Tap("windows/settings/languages/de"));
 				Assert.Equal("Ab Stufe 5", run.Text("homeController/tournamentUnlock/tournamentUnlockTextMesh"));
-				Assert.False(Shown(run, "windows/settings/languages/en/highlight"));
+				Assert.False(run.Shown("windows/settings/languages/en/highlight"));
 				run.Restart();
 				run.Wait(2);
 				Assert.Equal("Stufe 1", run.Text("machines/mach1/lockBG/unlockText"));
 				run.Tap("homeController/settingsButton");
 				run.Wait(1);
-				Assert.True(Shown(run, "windows/settings/languages/de/highlight"));
+				Assert.True(run.Shown("windows/settings/languages/de/highlight"));
 			}
 		}
 
@@ -73,7 +68,7 @@ namespace RenteNix.Tests
 					Assert.True(run.Tap("windows/settings/" + b));
 				Assert.Equal(new[] { "/privacy", "/help", "/stonehenge" }.Select(p => run.Server.Url + p), Player.OpenedUrls.Skip(Player.OpenedUrls.Count - 3));
 				Assert.Equal("1.0.0d (1)", run.Text("windows/settings/versionText"));
-				Assert.False(Shown(run, "windows/settings/testButton"));
+				Assert.False(run.Shown("windows/settings/testButton"));
 				Assert.True(run.Tap("windows/settings/closeButton"));
 			}
 			using (var run = new GameRun(Prefs(12)))
@@ -82,7 +77,7 @@ namespace RenteNix.Tests
 				run.Wait(2);
 				run.Tap("homeController/settingsButton");
 				run.Wait(1);
-				Assert.True(Shown(run, "windows/settings/testButton") && Shown(run, "windows/settings/resetButton") && Shown(run, "windows/settings/debugText"));
+				Assert.True(run.Shown("windows/settings/testButton") && run.Shown("windows/settings/resetButton") && run.Shown("windows/settings/debugText"));
 			}
 		}
 
@@ -93,7 +88,7 @@ namespace RenteNix.Tests
 			{
 				run.Server.SetWantedVersion("1.0.1");
 				run.Wait(3);
-				Assert.True(Shown(run, "windows/newVersion"));
+				Assert.True(run.Shown("windows/newVersion"));
 				Assert.True(run.Tap("windows/newVersion/updateButton"));
 				Assert.Equal(run.Server.Url + "/store/google_play", Player.OpenedUrls.Last());
 			}
@@ -105,15 +100,15 @@ namespace RenteNix.Tests
 			using (var run = new GameRun(Prefs(12, rateDue: true)))
 			{
 				run.Wait(2);
-				Assert.True(Shown(run, "windows/rateUs"));
+				Assert.True(run.Shown("windows/rateUs"));
 				Assert.True(run.Tap("windows/rateUs/rateButton"));
 				Assert.Equal(run.Server.Url + "/store/google_play", Player.OpenedUrls.Last());
 				run.Wait(1);
-				Assert.False(Shown(run, "windows/rateUs"));
+				Assert.False(run.Shown("windows/rateUs"));
 				PlayerPrefs.DeleteKey("rateUsShown");
 				run.Restart();
 				run.Wait(2);
-				Assert.False(Shown(run, "windows/rateUs"));
+				Assert.False(run.Shown("windows/rateUs"));
 			}
 		}
 
@@ -125,16 +120,16 @@ namespace RenteNix.Tests
 			{
 				run.Wait(2);
 				run.Send("windows", "CheckShowRateUs", "challenge");
-				Assert.False(Shown(run, "windows/rateUs"));
+				Assert.False(run.Shown("windows/rateUs"));
 				PlayerPrefs.DeleteKey("rateUsShown");
 				run.Send("windows", "CheckShowRateUs", "challenge");
 				run.Wait(1);
 				Assert.True(run.Tap("windows/rateUs/remindButton"));
 				run.Wait(1);
-				Assert.False(Shown(run, "windows/rateUs"));
+				Assert.False(run.Shown("windows/rateUs"));
 				Assert.Equal(0, PlayerPrefs.GetInt("gameRated"));
 				run.Send("windows", "CheckShowRateUs", "challenge");
-				Assert.False(Shown(run, "windows/rateUs"));
+				Assert.False(run.Shown("windows/rateUs"));
 				PlayerPrefs.DeleteKey("rateUsShown");
 				run.Send("windows", "CheckShowRateUs", "challenge");
 				run.Wait(1);
@@ -144,7 +139,7 @@ namespace RenteNix.Tests
 				Assert.Empty(Player.OpenedUrls);
 				PlayerPrefs.DeleteKey("rateUsShown");
 				run.Send("windows", "CheckShowRateUs", "challenge");
-				Assert.False(Shown(run, "windows/rateUs"));
+				Assert.False(run.Shown("windows/rateUs"));
 			}
 		}
 
@@ -159,7 +154,7 @@ namespace RenteNix.Tests
 					Assert.Equal("Sign in with Google to keep your progress.", run.Text("windows/enterName/descriptionText"));
 					Assert.True(run.Tap("windows/enterName/googleButton"));
 					run.Wait(6);
-					Assert.False(Shown(run, "windows/enterName"));
+					Assert.False(run.Shown("windows/enterName"));
 					Assert.Equal("Player One", run.Text("homeController/fcbUserNameText"));
 					Assert.Equal("$9,250", run.Text("homeController/creditsText"));
 					Assert.Equal("g_100001", PlayerPrefs.GetString("fcbId"));
@@ -174,11 +169,11 @@ namespace RenteNix.Tests
 			using (var run = new GameRun(Prefs(16, guest: true)))
 			{
 				run.Wait(2);
-				Assert.True(Shown(run, "windows/enterName"));
+				Assert.True(run.Shown("windows/enterName"));
 				Assert.True(run.Tap("windows/enterName/closeButton"));
 				run.Restart();
 				run.Wait(2);
-				Assert.False(Shown(run, "windows/enterName"));
+				Assert.False(run.Shown("windows/enterName"));
 				Assert.True(run.Tap("homeController/tournamentsButton"));
 				run.Wait(1.5f);
 				Assert.Equal("Sign in with Google to play tournaments.", run.Text("windows/enterName/descriptionText"));
@@ -190,7 +185,7 @@ namespace RenteNix.Tests
 				{
 					Assert.True(run.Tap("windows/enterName/googleButton"));
 					run.Wait(6);
-					Assert.True(Shown(run, "windows/tournaments"));
+					Assert.True(run.Shown("windows/tournaments"));
 				});
 			}
 		}

@@ -33,11 +33,6 @@ namespace RenteNix.Tests
 			run.Wait(1);
 		}
 
-		static bool Active(GameRun run, string path)
-		{
-			return run.Find(path).activeInHierarchy;
-		}
-
 		static void SetVideoClaimed(double secondsAgo)
 		{
 			PlayerPrefs.SetString("freeCoins_t_video", DateTime.Now.AddSeconds(-secondsAgo).Ticks.ToString());
@@ -63,8 +58,8 @@ namespace RenteNix.Tests
 				Assert.Equal("$2,125", run.Text("homeController/creditsText"));
 				foreach (string row in new[] { "fcbLike", "moreGames" })
 				{
-					Assert.True(Active(run, FC + row + "/done"));
-					Assert.False(Active(run, FC + row + "/getButton"));
+					Assert.True(run.Shown(FC + row + "/done"));
+					Assert.False(run.Shown(FC + row + "/getButton"));
 					// Claimed rows come after the unclaimed ones.
 					Assert.True(run.Find(FC + row).transform.localPosition.y < run.Find(FC + "fcbShare").transform.localPosition.y);
 				}
@@ -81,15 +76,15 @@ namespace RenteNix.Tests
 				Assert.True(run.Tap(FC + "video/getButton"));
 				run.Wait(3);
 				Assert.Equal("$1,300", run.Text("homeController/creditsText"));
-				Assert.False(Active(run, "windows/freeCoins"));
-				Assert.True(Active(run, Chests + "chest0/nike"));
+				Assert.False(run.Shown("windows/freeCoins"));
+				Assert.True(run.Shown(Chests + "chest0/nike"));
 				Assert.Equal("???", run.Text(Chests + "chest3/winValueText"));
 				int[] rewards = { 450, 600, 900 };
 				long credits = 1300;
 				for (int i = 1; i <= 3; i++)
 				{
 					if (i < 3)
-						Assert.False(Active(run, Chests + "chest" + (i + 1) + "/claimButton"));
+						Assert.False(run.Shown(Chests + "chest" + (i + 1) + "/claimButton"));
 					Assert.True(run.Tap(Chests + "chest" + i + "/claimButton"));
 					run.Wait(1);
 					credits += rewards[i - 1];
@@ -97,7 +92,7 @@ namespace RenteNix.Tests
 					Assert.Equal(Utils.GetNumber(rewards[i - 1]), run.Text(Chests + "chest" + i + "/winValueText"));
 				}
 				run.Wait(2);
-				Assert.False(Active(run, "windows/videoRewardBooster"));
+				Assert.False(run.Shown("windows/videoRewardBooster"));
 			}
 		}
 
@@ -107,7 +102,7 @@ namespace RenteNix.Tests
 			using (var run = Start())
 			{
 				run.Wait(3);
-				Assert.True(Active(run, "homeController/newLimitedOffer"));
+				Assert.True(run.Shown("homeController/newLimitedOffer"));
 				Assert.True(run.Tap("homeController/storeButton"));
 				run.Wait(1);
 				Assert.Equal("$0.99", run.Text("windows/store/coins_pack_1/priceText"));
@@ -115,10 +110,10 @@ namespace RenteNix.Tests
 				run.Wait(1);
 				Assert.Equal("coins_pack_1", StoreBilling.Requests.Last());
 				Assert.Equal("$1,000", run.Text("homeController/creditsText"));
-				Assert.False(Active(run, "homeController/newLimitedOffer"));
+				Assert.False(run.Shown("homeController/newLimitedOffer"));
 				run.Restart();
 				run.Wait(3);
-				Assert.False(Active(run, "homeController/newLimitedOffer"));
+				Assert.False(run.Shown("homeController/newLimitedOffer"));
 			}
 		}
 
@@ -159,7 +154,7 @@ namespace RenteNix.Tests
 				run.Wait(1);
 				Assert.StartsWith("showFacebookShareDialog link=" + run.Server.Url, FacebookCombo.Calls.Last());
 				Assert.Equal("$1,300", run.Text("homeController/creditsText"));
-				Assert.True(Active(run, FC + "fcbShare/done"));
+				Assert.True(run.Shown(FC + "fcbShare/done"));
 				Assert.False(run.Tap(FC + "fcbShare/getButton"));
 				run.Send("windows/freeCoins", "HideWindow");
 				run.Wait(1);
@@ -174,21 +169,21 @@ namespace RenteNix.Tests
 			{
 				OpenFreeCoins(run);
 				Assert.Matches(@"^00:0[89]:\d\d$", run.Text(FC + "video/timeText"));
-				Assert.False(Active(run, FC + "video/getButton"));
+				Assert.False(run.Shown(FC + "video/getButton"));
 				run.Send("windows/freeCoins", "HideWindow");
 				run.Wait(1);
 				SetVideoClaimed(601);
 				run.Restart();
 				OpenFreeCoins(run);
-				Assert.True(Active(run, FC + "video/getButton"));
-				Assert.False(Active(run, FC + "video/timeText"));
+				Assert.True(run.Shown(FC + "video/getButton"));
+				Assert.False(run.Shown(FC + "video/timeText"));
 				run.Send("windows/freeCoins", "HideWindow");
 				run.Wait(1);
 				run.Server.Stop();
 				run.Restart();
 				OpenFreeCoins(run);
 				Assert.Equal("Try again later", run.Text(FC + "video/timeText"));
-				Assert.False(Active(run, FC + "video/getButton"));
+				Assert.False(run.Shown(FC + "video/getButton"));
 			}
 		}
 
@@ -204,11 +199,11 @@ namespace RenteNix.Tests
 					Assert.True(run.Tap(FC + "video/getButton"));
 					Supersonic.StandInVideoAvailable = false;
 					run.Wait(6);
-					Assert.False(Active(run, "windows/videoRewardBooster"));
+					Assert.False(run.Shown("windows/videoRewardBooster"));
 					Assert.Equal("$1,300", run.Text("homeController/creditsText"));
 					Assert.True(run.Tap("homeController/freeCoinsButton"));
 					run.Wait(1);
-					Assert.False(Active(run, FC + "video"));
+					Assert.False(run.Shown(FC + "video"));
 				}
 				finally
 				{

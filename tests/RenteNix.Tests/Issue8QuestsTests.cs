@@ -58,7 +58,7 @@ namespace RenteNix.Tests
 
 		static bool Shown(GameRun run)
 		{
-			return run.Find(Pop + "description").activeInHierarchy;
+			return run.Shown(Pop + "description");
 		}
 
 		// Job 1: spins past the first level: badge 1, the row's claim pays its coins, the badge goes to 0.

@@ -77,7 +77,7 @@ namespace RenteNix.Tests
 				Post(run, "/tournamenthit", "uid", "u-carl", "tid", "low103-1", "points", "1000");
 				run.Wait(3);
 				Assert.Equal("2", run.Text("homeController/tournamentsPlayersText"));
-				Assert.True(run.Find("homeController/tournamentsPlayersBubble").activeInHierarchy);
+				Assert.True(run.Shown("homeController/tournamentsPlayersBubble"));
 				Assert.Equal("1", run.Text("homeController/tournamentsNumWinObj/tournamentsNumWinText"));
 				Assert.True(run.Find("homeController/tournamentsNumWinObj").activeSelf);
 			}
