@@ -26,6 +26,8 @@ namespace SolvoTix
 
 		bool active = false;
 		int left;
+		// The running fade, cancelled by a stop so that its end cannot start a second loop.
+		int tween = -1;
 		public void StartBlinking()
 		{
 			this.StartBlinking(this.counter);
@@ -57,6 +59,7 @@ namespace SolvoTix
 		public void StopBlinking()
 		{
 			this.active = false;
+			LeanTween.cancel(this.tween);
 			this.Reset();
 		}
 
@@ -70,12 +73,12 @@ namespace SolvoTix
 			if(!this.active || this.left == 0)
 				return;
 
-			LeanTween.alpha(this.rectTransform,this.minAlpha,deltaTime).setOnComplete(this.SetMaxAlpha).init();
+			this.tween = LeanTween.alpha(this.rectTransform,this.minAlpha,deltaTime).setOnComplete(this.SetMaxAlpha).init().uniqueId;
 			if(this.left > 0) this.left--;
 		}
 		void SetMaxAlpha()
 		{
-			// On the last cycle or after a stop, fade back to the starting alpha and end the loop.
+			// On the last cycle, fade back to the starting alpha and end the loop.
 			if(!this.active || this.left == 0)
 			{
 				LeanTween.alpha(this.rectTransform, this.defaultAlpha, deltaTime).init();
@@ -83,7 +86,7 @@ namespace SolvoTix
 				return;
 			}
 			
-			LeanTween.alpha(this.rectTransform, this.defaultAlpha, deltaTime).setOnComplete(this.SetMinAlpha).init();
+			this.tween = LeanTween.alpha(this.rectTransform, this.defaultAlpha, deltaTime).setOnComplete(this.SetMinAlpha).init().uniqueId;
 		}
 
 		RectTransform _rectTransform;

@@ -13,6 +13,8 @@ namespace SolvoTix
 		bool inited = false;
 		bool active = false;
 		int left;
+		// The running move, cancelled by a stop so that its end cannot start a second loop.
+		int tween = -1;
 		
 		Vector2 defaultPosition;
 		Vector2 newPosition;
@@ -57,6 +59,7 @@ namespace SolvoTix
 		public void StopMoving()
 		{
 			this.active = false;
+			LeanTween.cancel(this.tween);
 			this.Reset();
 		}
 		void Start () 
@@ -69,19 +72,19 @@ namespace SolvoTix
 			if(!this.active || this.left == 0)
 				return;
 			
-			LeanTween.moveLocal(this.gameObject, this.newPosition, deltaTime).setOnComplete(this.MoveBack).init();
+			this.tween = LeanTween.moveLocal(this.gameObject, this.newPosition, deltaTime).setOnComplete(this.MoveBack).init().uniqueId;
 			if(this.left > 0) this.left--;
 		}
 		void MoveBack()
 		{
-			// On the last cycle or after a stop, return to the start position and end the loop.
+			// On the last cycle, return to the start position and end the loop.
 			if(!this.active || this.left == 0)
 			{
 				LeanTween.moveLocal(this.gameObject,this.defaultPosition, deltaTime).init();
 				this.active = false;
 				return;
 			}
-			LeanTween.moveLocal(this.gameObject, this.defaultPosition, deltaTime).setOnComplete(this.Move).init();
+			this.tween = LeanTween.moveLocal(this.gameObject, this.defaultPosition, deltaTime).setOnComplete(this.Move).init().uniqueId;
 		}
 		public void Reset()
 		{

@@ -29,6 +29,8 @@ namespace SolvoTix
 
 		bool active = false;
 		int left;
+		// The running step, cancelled by a stop so that its end cannot start a second loop.
+		int tween = -1;
 
 		public void StartPulse()
 		{
@@ -63,6 +65,7 @@ namespace SolvoTix
 		public void StopPulse()
 		{
 			this.active = false;
+			LeanTween.cancel(this.tween);
 			this.Reset();
 		}
 		
@@ -80,12 +83,12 @@ namespace SolvoTix
 				return;
 
 			// With ignoreTimescale the tween keeps running while timeScale is zero.
-			LeanTween.scale(this.gameObject, this.pulseScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).setOnComplete(this.PulseDown).init();
+			this.tween = LeanTween.scale(this.gameObject, this.pulseScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).setOnComplete(this.PulseDown).init().uniqueId;
 			if(this.left > 0) this.left--;
 		}
 		void PulseDown()
 		{
-			// On the last cycle or after a stop, scale back to the start value and end the loop.
+			// On the last cycle, scale back to the start value and end the loop.
 			if(!this.active || this.left == 0)
 			{
 				LeanTween.scale(this.gameObject, this.defaultScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).init();
@@ -94,7 +97,7 @@ namespace SolvoTix
 				return;
 			}
 			
-			LeanTween.scale(this.gameObject, this.defaultScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).setOnComplete(this.PulseUp).init();
+			this.tween = LeanTween.scale(this.gameObject, this.defaultScale, deltaTime).setIgnoreTimeScale(this.ignoreTimescale).setOnComplete(this.PulseUp).init().uniqueId;
 		}
 		public void Reset()
 		{

@@ -292,6 +292,10 @@ namespace SolvoTix
 		public CSoundHandle PlaySoundGO(string pSoundName, GameObject pGameObject, bool pLoop = false, float pDelay = 0.0f)
 		{
 			CSoundHandle handle = CreateHandle(pSoundName, pGameObject);
+			if (handle == null)
+			{
+				return null;
+			}
 
 			handle.soundObject.sourceAS.loop = pLoop;
 			PlaySound(handle, pDelay);
@@ -409,6 +413,7 @@ namespace SolvoTix
 
 		public void PlayRandMusic(float pDelay = 0.0f)
 		{
+			Init();
 			// With no music, Range(0, 0) returns 0 and PlayMusic rejects it.
 			PlayMusic(UnityEngine.Random.Range(0, musicObjects.Count), pDelay);
 		}

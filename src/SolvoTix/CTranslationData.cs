@@ -104,9 +104,8 @@ namespace SolvoTix
 							}
 						}
 						
-						// A repeated key makes Dictionary.Add throw, which ends the parse at that
-						// line.
-						data.Add(match.Groups["key"].Value,tv);
+						// A repeated key takes the value of its last line.
+						data[match.Groups["key"].Value] = tv;
 					}
 				}
 			}

@@ -91,6 +91,7 @@ namespace RenteNix.Tests
 				Assert.Equal(0.4f, click.volume, 3);
 				// A handle: the sound's own copy on an object, at the configured volume, faded in and out.
 				CSoundHandle handle = sc.CreateHandle("Menu.ButtonClick", GameObject.Find("toggle"));
+				Assert.Null(sc.PlaySoundGO("Menu.Unknown", GameObject.Find("toggle")));
 				handle.loop = true;
 				handle.FadeIn();
 				Player.RunSeconds(0.5f);
@@ -160,11 +161,27 @@ namespace RenteNix.Tests
 				CTranslation.Instance.SetLanguage("en");
 				CTranslation.Instance.ChangeLanguage("de");
 				Assert.Equal("Abholen", claim.GetComponent<Text>().text);
+				// A key on two lines: the last one counts, and the lines after it are read too.
+				string resources = Player.ResourcesFolder, own = Path.Combine(Path.GetTempPath(), "rnx13-res-" + Guid.NewGuid().ToString("N"));
+				Directory.CreateDirectory(Path.Combine(own, "Localizations"));
+				File.WriteAllText(Path.Combine(own, "Localizations", "xx.txt"), "\"Base.Claim\":\"\":\"Take\"\n\"Base.Claim\":\"\":\"Grab\"\n\"Base.More\":\"\":\"Further\"\n");
+				Player.ResourcesFolder = own;
+				try
+				{
+					CTranslation.Instance.ChangeLanguage("xx");
+				}
+				finally
+				{
+					Player.ResourcesFolder = resources;
+					Directory.Delete(own, true);
+				}
+				Assert.Equal("Grab", claim.GetComponent<Text>().text);
+				Assert.Equal("Further", CTranslation.Instance.GetText("Base.More"));
 			}
 		}
 
-		// Started again, a finite animation plays its configured count again, and a countdown stopped and started
-		// again counts a second a second.
+		// Started again, a finite animation plays its configured count again, a stop puts it back, and a countdown
+		// stopped and started again counts a second a second.
 		[Fact]
 		public void RestartsPlayAgainAtTheirPace()
 		{
@@ -184,6 +201,14 @@ namespace RenteNix.Tests
 				Assert.Equal(1.5f, pulse.transform.localScale.x, 1);
 				Assert.Equal(0.5f, blink.GetComponent<Image>().color.a, 1);
 				Assert.Equal(10f, move.transform.localPosition.y, 1);
+				// Stopped halfway through a step, each is back at its start at once and stays there.
+				pulse.StopPulse();
+				blink.StopBlinking();
+				move.StopMoving();
+				Player.RunSeconds(0.2f);
+				Assert.Equal(1f, pulse.transform.localScale.x, 3);
+				Assert.Equal(1f, blink.GetComponent<Image>().color.a, 3);
+				Assert.Equal(0f, move.transform.localPosition.y, 3);
 				Player.RunSeconds(1f);
 				countdown.Stop();
 				countdown.Start(5);
