@@ -199,8 +199,12 @@ namespace RenteNix
 		private void AddCredits()
 		{
 			// Guards against a second payout if the success callback runs again while this
-			// instance lives.
-			if(coinsAdded) return;
+			// instance lives; the window still hides.
+			if(coinsAdded)
+			{
+				WannaHideWindow();
+				return;
+			}
 			
 			coinsAdded = true;
 			

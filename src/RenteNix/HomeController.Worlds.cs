@@ -56,9 +56,6 @@ namespace RenteNix
 				yield return StartCoroutine(icon.levelProgress.AnimatePoints(UnlockTime, starEffectPrefab, null, tutorial, windows));
 			GameManagerStatics.machinesToAnimate.Remove(number);
 			icon.RefreshInfo();
-			// Points that a tutorial or a window kept AnimatePoints from lighting.
-			if (icon.levelProgress)
-				icon.levelProgress.RefreshPoints();
 			yield return StartCoroutine(Pulse(icon.highlight));
 		}
 

@@ -982,6 +982,16 @@ namespace RenteNix
                     if (www.error != null)
                         Debug.LogError("ERROR: world bundle download: " + fileName + "\n" + www.error);
                     var bundle = www.assetBundle;
+                    if (bundle == null || bundle.mainAsset == null)
+                    {
+                        // An unusable file is dropped, so the world counts as not downloaded: the
+                        // first world loads instead (as CheckWorldIndex does) and the world can be
+                        // downloaded again.
+                        System.IO.File.Delete(gm.bundle.GetLocalFileName(BundleManager.WorldBundleName(wi)));
+                        gm.CheckWorldIndex();
+                        yield return StartCoroutine(LoadWorld(worldPosition));
+                        yield break;
+                    }
                     {
                         var wo = Instantiate(bundle.mainAsset) as GameObject;
                         world = wo.GetComponent<World>();

@@ -224,8 +224,8 @@ public class LevelProgress : MonoBehaviourGM {
     var currSpeed = 0.0f;
 
     // currSpeed grows by time * fixedDeltaTime per pass, so there are about 1 / fixedDeltaTime
-    // passes whatever time is. Example: 50 passes at 0.02.
-    while (currSpeed < time) {
+    // passes whatever time is. Example: 50 passes at 0.02. Passes go on while a point is unlit.
+    while (currSpeed < time || points.Exists(p => p.CurrentSprite.name != "progressPoint_on")) {
       currSpeed += time * UnityEngine.Time.fixedDeltaTime;
       currSpeed = (currSpeed > time) ? time : currSpeed;
       // Lit points are skipped, so only newly reached ones animate. A point skipped while a
@@ -278,7 +278,8 @@ public class LevelProgress : MonoBehaviourGM {
   public System.Collections.IEnumerator AnimateRemainingPoints(float time, UnityEngine.GameObject particleEffect = null, UnityEngine.AudioSource sound = null, Tutorial tut = null, Windows win = null, Action OnEnd = null) {
     var currSpeed = 0.0f;
 
-    while (currSpeed < time) {
+    // As in AnimatePoints, passes go on while a saved point is unlit.
+    while (currSpeed < time || highlightedPoints.Exists(p => p.CurrentSprite.name != "progressPoint_on")) {
       currSpeed += time * UnityEngine.Time.fixedDeltaTime;
       currSpeed = (currSpeed > time) ? time : currSpeed;
       foreach (var point in highlightedPoints) {
@@ -320,7 +321,10 @@ public class LevelProgress : MonoBehaviourGM {
       levelProgressArrow.transform.localPosition = rectPos;
       levelProgressArrow.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
 
-      var h = levelProgressArrow.AddComponent<Highlight>();
+      // The arrow is shared by the paths, so its bounce is added once and started again.
+      var h = levelProgressArrow.GetComponent<Highlight>();
+      if (!h)
+        h = levelProgressArrow.AddComponent<Highlight>();
       h.value = 5f;
       h.playOnEnable = true;
       h.mode = HighlightMode.upDown;

@@ -253,7 +253,8 @@ namespace RenteNix
 			iconSprite.GetComponent<Renderer>().material = (!unlocked && !comingSoon) ? grayMaterial : normalMaterial;
 
 
-			if (iconEffectName != string.Empty)
+			// The effect is made once, when its prefab is first loaded; later refreshes keep it.
+			if (iconEffectName != string.Empty && !iconEffectPrefab)
 			{				
 				iconEffectPrefab = Resources.Load(iconEffectName) as GameObject;
 				

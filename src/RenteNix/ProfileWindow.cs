@@ -456,6 +456,7 @@ namespace RenteNix
 			{
 				this.leagueProgressEnd.SetSprite(this.leagueSprites[leaguePosition+1]);
 				this.leagueProgressEnd.Activate();
+				this.leagueProgressProgress.gameObject.Activate();
 			}
 			
 			// Leagues 3 down to 0 fill leagueItems 0 up to 3, which puts the highest league at the

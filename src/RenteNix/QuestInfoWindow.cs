@@ -166,9 +166,8 @@ namespace RenteNix
 				yield return StartCoroutine(HideCurrentQuestInfo());
 			}
 
-			// Clear entities
-			stopped=false;
-			// Reset at the end so any ShowInfo waiting on beingShown can take over the queue.
+			// stopped stays as it is, so a Hide also ends a ShowInfo waiting on beingShown; TryShow
+			// clears it. Reset at the end so any such waiting run can take over the queue.
 			beingShown=false;
 		}
 

@@ -99,7 +99,7 @@ public class RateUsWindow : Window {
 
 	public override void OnShowWindowEnd() {
 		base.OnShowWindowEnd();
-		StartCoroutine(StarHighlight());
+		StartCoroutine("StarHighlight");
 		StartRateButtonHighLight();
 	}
 
@@ -159,7 +159,7 @@ public class RateUsWindow : Window {
 
 	public override void OnDisable() {
 		base.OnDisable();
-		StopCoroutine(StarHighlight());
+		StopCoroutine("StarHighlight");
 		rateButton.OnClick -= RateUs;
 		rateButton.OnClick -= StopRateButtonHighLight;
 		if (rateType == RateUsType.challenge) {

@@ -213,9 +213,11 @@ namespace RenteNix
                 TimeSpan ts = endTime.Subtract(DateTime.Now);
                 if (ts.TotalSeconds >= 0)
                 {
-                    // Only the minutes and seconds components are shown, so 1 h 05 min 30 s left
-                    // reads "05:30".
-                    timeText.text = String.Format("{0,2:00}:{1,2:00}", ts.Minutes, ts.Seconds);
+                    // Under an hour only minutes and seconds are shown, as in "05:30"; from an hour
+                    // on the hours lead, so 1 h 05 min 30 s left reads "01:05:30".
+                    timeText.text = ts.TotalHours >= 1
+                        ? String.Format("{0,2:00}:{1,2:00}:{2,2:00}", (int)ts.TotalHours, ts.Minutes, ts.Seconds)
+                        : String.Format("{0,2:00}:{1,2:00}", ts.Minutes, ts.Seconds);
                     timeText.Activate();
                     // buyIn is zero for entries already played, so only new entries close in the
                     // last minute. They never reopen here.

@@ -131,11 +131,11 @@ namespace RenteNix
                     positionText.transform.localScale = Vector3.one;
             }
             scoreText.text = Utils.GetNumberWithSign(score);
-            // The stored ID is used by the next OnEnable. An immediate check does nothing while
-            // the row is inactive.
-            if (getFCBImageInCoroutine)
-                wantedFCBImageID = fcbId;
-            else
+            // The ID is kept for the next OnEnable, which polls for the photo; getFCBImageInCoroutine
+            // leaves the check to that poll. An immediate check does nothing while the row is
+            // inactive.
+            wantedFCBImageID = fcbId;
+            if (!getFCBImageInCoroutine)
                 CheckFCBPicture(fcbId);
         }
 

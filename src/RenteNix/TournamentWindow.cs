@@ -559,8 +559,9 @@ namespace RenteNix
             }
             else
             {
-                LeanTween.moveLocalX(prizeObject, allPrizesInvisibleX, 0.6f).setEase(LeanTweenType.easeInOutQuad);
-                LeanTween.moveLocalX(top3Object, top3InvisibleX, 0.3f).setEase(LeanTweenType.easeInOutQuad).setOnCompleteParam(false).setOnComplete(MoreOrLessDone);
+                // The longer slide carries the completion, so both panels are out before they hide.
+                LeanTween.moveLocalX(prizeObject, allPrizesInvisibleX, 0.6f).setEase(LeanTweenType.easeInOutQuad).setOnCompleteParam(false).setOnComplete(MoreOrLessDone);
+                LeanTween.moveLocalX(top3Object, top3InvisibleX, 0.3f).setEase(LeanTweenType.easeInOutQuad);
             }
 
             // 0.6 s matches the longest tween on either path: show is 0.1 s delay plus 0.5 s, hide

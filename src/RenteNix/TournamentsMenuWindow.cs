@@ -261,15 +261,15 @@ namespace RenteNix {
                     ti.RefreshMaterial();
                 }
 
-                // Scrolling is enabled only for more than 2 rows. The drag range is fixed at 2 ×
-                // 250 = 500 whatever the row count.
+                // Scrolling is enabled only for more than 2 rows. The drag range is 2 × 250 = 500,
+                // and more from five rows on, so the last row can reach the second slot.
                 bool liked = tournaments.Count > 2;
                 tournamentsSlide.SetActive(liked);
                 if (liked) {
                     tournamentItems.OnUpdatePosition = UpdateTournamentItemsPositions;
                     tournamentItems.gameObject.SetLocalPositionY(0f);
                     tournamentItems.InitPositionToMax();
-                    tournamentItems.InitDrag(distanceHeigth * 2, 0f);
+                    tournamentItems.InitDrag(distanceHeigth * Mathf.Max(2, tournaments.Count - 2), 0f);
                     // This runs the visibility check once before any drag has happened.
                     UpdateTournamentItemsPositions(0);
                 }

@@ -168,7 +168,7 @@ namespace RenteNix
         {
             yield return new WaitForSeconds(1.5f);
             LightUp();
-            chestEnabled = false;
+            chestEnabled = true;
             gold.SetActive(true);
             chestLock.SetActive(false);
             coverUp.SetActive(true);

@@ -258,14 +258,18 @@ namespace RenteNix
                 if (hl != null)
                 {
                     hl.StartEffect(HighlightMode.lightUp);
-                    ui.OnClick += () =>
+                    // The handler takes itself off with the highlight it removes.
+                    System.Action stopHighlight = null;
+                    stopHighlight = () =>
                     {
+                        ui.OnClick -= stopHighlight;
                         if (hl != null)
                         {
                             hl.StopEffect();
                             Destroy(hl);
                         }
                     };
+                    ui.OnClick += stopHighlight;
                 }
             }
             // The original layer is kept in objLayer for restoring.
@@ -306,7 +310,12 @@ namespace RenteNix
                 {
                     tutText.text = MonoSingletonPersistent<CTranslation>.Instance.GetText("Tutorial." + ti.id);
                 }
-                if (queen.gameObject.activeSelf)
+                // A step without text has no queen, as when it is shown on its own.
+                if (string.IsNullOrEmpty(ti.text))
+                {
+                    queen.Hide();
+                }
+                else if (queen.gameObject.activeSelf)
                 {
                     LeanTween.moveLocalY(queen.gameObject, ti.qyDiff, animTime).setEase(LeanTweenType.easeInOutQuad);
                 }

@@ -18,10 +18,11 @@ namespace RenteNix.Tests
 		public GameServer.Server Server { get; }
 		public string DataFolder { get; }
 
-		// prefs runs before the start, with PlayerPrefs on the run's data folder (stored values of a player).
-		public GameRun(Action prefs = null)
+		// prefs runs before the start, with PlayerPrefs on the run's data folder (stored values of a player); server
+		// is one with other configs, else the default one.
+		public GameRun(Action prefs = null, GameServer.Server server = null)
 		{
-			Server = new GameServer.Server();
+			Server = server ?? new GameServer.Server();
 			Server.Start(0);
 			Environment.SetEnvironmentVariable("RENTENIX_SERVER", Server.Url);
 			DataFolder = Path.Combine(Path.GetTempPath(), "rentenix-test-" + Guid.NewGuid().ToString("N"));

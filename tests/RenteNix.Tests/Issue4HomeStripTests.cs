@@ -130,6 +130,18 @@ namespace RenteNix.Tests
 				run.Wait(5);
 				Assert.True(run.Find("machines/mach2/playButton").activeSelf);
 				Assert.True(Lit(run, "machines/mach2/levelProgress(Clone)/point_2"));
+				// The next unlock with a window open: the path waits for the window, then lights to its end.
+				run.Send("homeController", "AddExperience", "2500");
+				run.Wait(2);
+				Assert.Equal("6", run.Text("homeController/levelText"));
+				PlayAndComeBack(run);
+				run.Send("homeController", "ShowSettings");
+				run.Wait(15);
+				Assert.False(Lit(run, "machines/mach3/levelProgress(Clone)/point_4"));
+				Assert.True(run.Tap("windows/settings/closeButton"));
+				run.Wait(12);
+				Assert.True(Enumerable.Range(0, 5).All(i => Lit(run, "machines/mach3/levelProgress(Clone)/point_" + i)));
+				Assert.True(run.Find("machines/mach3/playButton").activeSelf);
 			}
 		}
 
@@ -149,6 +161,17 @@ namespace RenteNix.Tests
 				run.Wait(5);
 				Assert.True(Lit(run, path + "point_2"));
 				Assert.False(Lit(run, path + "point_3"));
+				// Level 5 with a window open on coming home: the new point is lit again once the window closes.
+				run.Send("homeController", "AddExperience", "400");
+				run.Wait(2);
+				PlayAndComeBack(run);
+				run.Send("homeController", "ShowSettings");
+				run.Wait(15);
+				Assert.False(Lit(run, path + "point_3"));
+				Assert.True(run.Tap("windows/settings/closeButton"));
+				run.Wait(5);
+				Assert.True(Lit(run, path + "point_3"));
+				Assert.False(Lit(run, path + "point_4"));
 			}
 		}
 
@@ -230,6 +253,15 @@ namespace RenteNix.Tests
 					Assert.True(run.Tap("windows/gotoWorld/worldItem1/anotherWorldButton"));
 					run.Wait(2);
 					Assert.Equal("mach6", Tiles(run)[0]);
+					// A broken file: the first world loads instead, and the world can be downloaded again.
+					File.WriteAllText(Path.Combine(run.DataFolder, "world1.unity3d"), "broken");
+					run.Restart();
+					run.Wait(3);
+					Assert.Equal(1, run.Log.RemoveAll(e => e.message.Contains("not a bundle")));
+					Assert.Equal("mach1", Tiles(run)[0]);
+					run.Tap("homeController/goToButtonObject/gotoButton");
+					run.Wait(1);
+					Assert.True(run.Tap("windows/gotoWorld/worldItem1/downloadButton"));
 				}
 			}
 			finally

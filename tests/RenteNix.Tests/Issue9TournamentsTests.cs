@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace RenteNix.Tests
@@ -9,7 +10,7 @@ namespace RenteNix.Tests
 	public class Issue9TournamentsTests
 	{
 		// A signed-in player (uid u-alice) at level 30 with 50,000 coins.
-		static GameRun Start()
+		static GameRun Start(GameServer.Server server = null)
 		{
 			return new GameRun(() =>
 			{
@@ -18,7 +19,7 @@ namespace RenteNix.Tests
 				PlayerPrefs.SetString("online_uid", "u-alice");
 				PlayerPrefs.SetInt("level", 30);
 				PlayerPrefs.SetString("credits", "50000");
-			});
+			}, server);
 		}
 
 		// Another client's request, straight to the server.
@@ -100,6 +101,28 @@ namespace RenteNix.Tests
 				Assert.True(File.Exists(Path.Combine(run.DataFolder, "machine203.unity3d")));
 				Assert.Equal("45000", PlayerPrefs.GetString("credits"));
 			}
+		}
+
+		// Six low rounds, the first of three hours: its row shows the hours, and the list scrolls until the last row
+		// reaches the second slot (four rows of 250).
+		[Fact]
+		public void LongRoundShowsItsHoursAndALongListScrollsToItsEnd()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "rentenix-server-" + System.Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			File.Copy(Path.Combine(System.AppContext.BaseDirectory, "products.xml"), Path.Combine(folder, "products.xml"));
+			File.WriteAllText(Path.Combine(folder, "tournaments.xml"), "<tournaments>" + string.Concat(Enumerable.Range(0, 6).Select(i =>
+				"<tournament id=\"low" + i + "\" asset=\"10" + (i % 5 + 1) + "\" buyIn=\"" + (6000 - i * 1000) + "\" win=\"20000\" maxBet=\"50\" forBeginner=\"0\" paidPositions=\"3\" minutes=\"" + (i == 0 ? 180 : 30) + "\" />")) + "</tournaments>");
+			using (var run = Start(new GameServer.Server(folder)))
+			{
+				OpenMenu(run);
+				Assert.Matches(@"^02:5\d:\d\d$", run.Text("windows/tournaments/tournamentItem/timeText"));
+				Assert.Matches(@"^29:\d\d$", run.Text("windows/tournaments/tournamentItem(Clone)/timeText"));
+				TouchScreen.Queue(Enumerable.Range(0, 20).Select(i => new[] { TouchScreen.Make(TouchPhase.Moved, new Vector2(512, 300), new Vector2(0, 100)) }));
+				run.Wait(1);
+				Assert.Equal(4 * 250f, run.Find("windows/tournaments/tournamentItems").transform.localPosition.y);
+			}
+			Directory.Delete(folder, true);
 		}
 
 		static void JoinHigh(GameRun run)
