@@ -347,15 +347,15 @@ namespace RenteNix
                     var resource = Resources.Load("tutorial") as GameObject;
                     if (resource)
                     {
-                        var obj = Instantiate(resource) as GameObject;
-                        if (obj)
+                        var tutorialObject = Instantiate(resource) as GameObject;
+                        if (tutorialObject)
                         {
-                            tutorial = obj.GetComponent<Tutorial>();
+                            tutorial = tutorialObject.GetComponent<Tutorial>();
                             if (tutorial)
                             {
                                 tutorial.mode = TutorialMode.home;
                             }
-                            obj = null;
+                            tutorialObject = null;
                         }
                         resource = null;
                     }
@@ -474,22 +474,22 @@ namespace RenteNix
                 }
             }
 
-            MachineIcon levelForId = null;
+            MachineIcon firstLockedIcon = null;
             foreach (var icon in machineIcons)
             {
                 if (icon.levelProgress != null && gm.ActualLevel < icon.machineInfo.unlockLevel)
                 {
-                    levelForId = icon;
+                    firstLockedIcon = icon;
                     break;
                 }
             }
 
-            if (levelForId != null && levelForId.levelProgress != null)
+            if (firstLockedIcon != null && firstLockedIcon.levelProgress != null)
             {
                 // This runs right away, while the point animation started above is still playing.
                 // lastFunc overwrites the value again when that animation finishes.
-                GameManagerStatics.lastLevelProgressInfo = new SolvoTix.Tuple<MachineInfo, int>(levelForId.machineInfo,
-                    levelForId.levelProgress.NumberOfActivePoints);
+                GameManagerStatics.lastLevelProgressInfo = new SolvoTix.Tuple<MachineInfo, int>(firstLockedIcon.machineInfo,
+                    firstLockedIcon.levelProgress.NumberOfActivePoints);
             }
 
             if (OnMachinesCreated != null)
@@ -801,10 +801,6 @@ namespace RenteNix
             refreshingOnlineInfo = true;
 
 
-            string offlineString = "^cf00f offline";
-
-
-
             leaguePosition.text = gm.onlineInfo.LeaguePositionString;
             int diff = gm.onlineInfo.LastLeaguePositionDiff;
 
@@ -867,7 +863,7 @@ namespace RenteNix
                 if (tutorial.IsActive || tutorial.ActualGroup > 0)
                     yield break;
 
-            bool rate = windows.CheckShowRateUs(RateUsType.normal);
+            windows.CheckShowRateUs(RateUsType.normal);
         }
 
         private void ShowLoginWindow(EnterNameWindow.WindowType windowType, Action OnWindowHidden)
@@ -918,11 +914,11 @@ namespace RenteNix
             }
         }
 
-        public void SetPlayerPicture(Texture2D text)
+        public void SetPlayerPicture(Texture2D texture)
         {
-            if (!text)
+            if (!texture)
                 return;
-            fcbPicture.texture = text;
+            fcbPicture.texture = texture;
             guestIcon.Deactivate();
             fcbPicture.gameObject.SetActive(true);
         }
@@ -1032,10 +1028,10 @@ namespace RenteNix
                 case WorldPosition.left:
                     // A new world starts at -1268 or +1268 beside the current one, or at 0 for
                     // center. ShowAnotherWorld then receives +1 for left and -1 for right.
-                    xPos = -1268f;
+                    xPos = -WorldOffset;
                     break;
                 case WorldPosition.right:
-                    xPos = 1268f;
+                    xPos = WorldOffset;
                     break;
                 default:
                     break;
@@ -1052,7 +1048,7 @@ namespace RenteNix
                 levelProgressArrow.Deactivate();
             }
 
-            int num = 0;
+            int slot = 0;
             int lastLevel = 1;
             int actWorld = gm.WorldIndex;
 
@@ -1066,17 +1062,17 @@ namespace RenteNix
                 // and worldNext at 5*360+20 = 1820.
                 machineList.Add(world.worldPrev.gameObject);
                 world.worldPrev.transform.SetParent(machines.transform);
-                world.worldPrev.transform.localPosition = new Vector3(num * machineDiff, 30f, 0);
+                world.worldPrev.transform.localPosition = new Vector3(slot * machineDiff, 30f, 0);
 
                 world.worldPrev.gameObject.SetActive(true);
 
-                num++;
+                slot++;
             }
 
             //machines
-            foreach (var mino in gm.machinesInfo)
+            foreach (var entry in gm.machinesInfo)
             {
-                var minfo = mino.Value;
+                var minfo = entry.Value;
                 // This relies on machinesInfo enumerating by ascending world. The first machine of
                 // a later world sets LevelToNextWorld and ends the loop.
                 if (minfo.world > actWorld)
@@ -1089,7 +1085,7 @@ namespace RenteNix
                     continue;
                 }
                 if (minfo.bonusCoins > 0)
-                    lastLevel = AddLevelBonus(minfo, lastLevel, num++);
+                    lastLevel = AddLevelBonus(minfo, lastLevel, slot++);
                 var machIcon = Instantiate(machineIconPrefab);
                 machIcon.levelProgressArrow = levelProgressArrow;
                 machIcon.levelProgress = world.levelProgress;
@@ -1099,7 +1095,7 @@ namespace RenteNix
                 // Each icon receives the unlock level of the machine before it; the first receives
                 // 1.
                 machIcon.Init(minfo.machineNumber, lastLevel, world);
-                machIcon.transform.localPosition = new Vector3(num * machineDiff, 0, 0);
+                machIcon.transform.localPosition = new Vector3(slot * machineDiff, 0, 0);
 
                 machineList.Add(machIcon.gameObject);
                 machineIcons.Add(machIcon);
@@ -1115,7 +1111,7 @@ namespace RenteNix
 
                 lastLevel = minfo.unlockLevel;
                 machIcon = null;
-                num++;
+                slot++;
             }
 
             //world right
@@ -1129,7 +1125,7 @@ namespace RenteNix
             {
                 machineList.Add(world.worldNext.gameObject);
                 world.worldNext.transform.SetParent(machines.transform);
-                world.worldNext.transform.localPosition = new Vector3(num * machineDiff + 20f, machinesPosY + 50f, 0);
+                world.worldNext.transform.localPosition = new Vector3(slot * machineDiff + 20f, machinesPosY + 50f, 0);
                 world.worldNext.gameObject.SetActive(true);
                 if (!WorldAnother.IsWorldOpen(actWorld + 1))
                     world.ShowDisabledStateInNext();
@@ -1451,8 +1447,7 @@ namespace RenteNix
             // runs when the animation ends.
             var old = gm.ActualCredits;
             gm.IncActualCredits(amount);
-            var aTime = 1f;
-            creditsText.AnimateTextMeshWithSign(aTime, old, gm.ActualCredits, gm.SaveStats);
+            creditsText.AnimateTextMeshWithSign(1f, old, gm.ActualCredits, gm.SaveStats);
             if (coinsEffectWanted)
             {
                 coinsEffect.effectMode = CoinsEffect.EffectMode.objects;
@@ -1539,8 +1534,7 @@ namespace RenteNix
 
         DateTime GetLimitedOfferEndTime(DateTime start)
         {
-            var end = start.AddDays(1);
-            return end;
+            return start.AddDays(1);
         }
 
         private void CheckShowLimitedOfferBubble()
@@ -1965,8 +1959,7 @@ namespace RenteNix
 
         private void ShowTournamentsMenu()
         {
-            var openedTournamentsMenu = false;
-            if (openedTournamentsMenu || !gm.PlayerIsGuest)
+            if (!gm.PlayerIsGuest)
             {
                 windows.ShowWindow(WindowType.tournaments);
             }
