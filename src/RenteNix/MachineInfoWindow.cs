@@ -200,8 +200,8 @@ namespace RenteNix
 			Bounds infoTextBounds = infoText.GetEstimatedMeshBoundsForString(mi.name);
 			// Places the icon left of the centred title. For example, a 200-unit title at scale 1
 			// puts it at -130.
-			float posix = -(infoTextBounds.size.x * infoText.scale.x) * 0.5f - 30.0f; 
-			infoIcon.SetLocalPositionX(posix);
+			float iconX = -(infoTextBounds.size.x * infoText.scale.x) * 0.5f - 30.0f; 
+			infoIcon.SetLocalPositionX(iconX);
 			
 
 			banner.SetSprite(bannerCollectionData, mi.banner);

@@ -82,7 +82,7 @@ namespace RenteNix
 			levelText.text = RenteNix.Utils.GetNumber(level);
 			pointsText.text = RenteNix.Utils.GetNumber(points);
 
-			var gameObj = Exts.Get2dSprite (gameObject);
+			var background = Exts.Get2dSprite (gameObject);
             
 			onlineSprite.SetSprite(online ? "online" : "offline");
 
@@ -103,7 +103,7 @@ namespace RenteNix
 					SetTextsColor (RGB);
 				}
 
-				if(gameObj) gameObj.GetComponent<Renderer>().enabled = false;
+				if(background) background.GetComponent<Renderer>().enabled = false;
 			}
 			else
 			{
@@ -113,7 +113,7 @@ namespace RenteNix
 					SetTextsColor (RGB);
 				}
 
-				if(gameObj) gameObj.GetComponent<Renderer>().enabled = true;
+				if(background) background.GetComponent<Renderer>().enabled = true;
 			}
 		}
 

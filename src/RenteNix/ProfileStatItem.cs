@@ -23,7 +23,7 @@ namespace RenteNix
 			statTitle.text = title;
 			statValue.text = value;
 
-			var gameObj = Exts.Get2dSprite (gameObject);
+			var background = Exts.Get2dSprite (gameObject);
 
 			// Odd ind uses 140,218,109 and hides the background renderer. Even ind uses 101,185,67
 			// and shows it. Both branches set everything, so a reused row restripes correctly.
@@ -31,13 +31,13 @@ namespace RenteNix
 			{
 				Exts.SetColor(statTitle, 140, 218, 109, 1);
 				Exts.SetColor(statValue, 140, 218, 109, 1);
-				if(gameObj) gameObj.GetComponent<Renderer>().enabled = false;
+				if(background) background.GetComponent<Renderer>().enabled = false;
 			}
 			else
 			{
 				Exts.SetColor(statTitle, 101, 185, 67, 1);
 				Exts.SetColor(statValue, 101, 185, 67, 1);
-				if(gameObj) gameObj.GetComponent<Renderer>().enabled = true;
+				if(background) background.GetComponent<Renderer>().enabled = true;
 			}
 		}
 	}

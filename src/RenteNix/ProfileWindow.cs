@@ -341,9 +341,9 @@ namespace RenteNix
 		private void RefreshStats()
 		{
 			// Rows appear in the order of these calls, and each call adds one row.
-			this.CreateStatItem(MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.CreditsEarned"),        Utils.GetNumberWithSign((long)gm.globalStats.GetStat(GlobalStatsLongReloadConstants.CREDITS_ALL_TIME)));
+			this.CreateStatItem(MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.CreditsEarned"),        Utils.GetNumberWithSign(gm.globalStats.GetStat(GlobalStatsLongReloadConstants.CREDITS_ALL_TIME)));
 			this.CreateStatItem(MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.ActualCredits"),        Utils.GetNumberWithSign((long)gm.ActualCredits));
-			this.CreateStatItem(MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.Experience"),           Utils.GetNumber((long)gm.globalStats.GetStat(GlobalStatsLongReloadConstants.EXPERIENCE_ALL_TIME)));
+			this.CreateStatItem(MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.Experience"),           Utils.GetNumber(gm.globalStats.GetStat(GlobalStatsLongReloadConstants.EXPERIENCE_ALL_TIME)));
 			this.CreateStatItem(MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.NumberOfSpins"),        Utils.GetNumber((int)gm.globalStats.GetStat(GlobalStatsConstants.SPINS)));
 			this.CreateStatItem(MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.BiggestWin"),           Utils.GetNumber((int)gm.globalStats.GetStat(GlobalStatsConstants.CREDITS_MAX_WIN)));
 			this.CreateStatItem(MonoSingletonPersistent<CTranslation>.Instance.GetText("Profile.BonusGames"),           Utils.GetNumber((int)gm.globalStats.GetStat(GlobalStatsConstants.BONUS_GAME_SHOWN)));
@@ -366,11 +366,11 @@ namespace RenteNix
 			
 			this.playerLevel.text = Utils.GetNumber((int)gm.ActualLevel);
 			
-			bool positionWasChanged = gm.onlineInfo.LastLeaguePosition != 0;
+			bool hasLeaguePosition = gm.onlineInfo.LastLeaguePosition != 0;
 			int  positionChange = Mathf.Abs(gm.onlineInfo.LastLeaguePositionDiff);
 			// The arrow shows only when a previous position is known (LastLeaguePosition not 0)
 			// and it changed.
-			bool showPositionTrend = positionChange != 0 && positionWasChanged;
+			bool showPositionTrend = positionChange != 0 && hasLeaguePosition;
 			
 			this.playerPosition.text = gm.onlineInfo.LeaguePositionString;
 			// The text is committed before measuring, so the renderer bounds read below match the
@@ -423,7 +423,7 @@ namespace RenteNix
 				this.playerPositionTrend.gameObject.Deactivate ();
 			}
 			
-			long leaguePoints = (long)gm.league.LeaguePoints;
+			long leaguePoints = gm.league.LeaguePoints;
 			this.leaguePoints.text = Utils.GetNumber(leaguePoints);
 
 			int leaguePosition = 0;
@@ -435,7 +435,7 @@ namespace RenteNix
 			this.playerLeague.text = actualLeagueKeyValuePair.Value.name.ToLower();
 			// leagueSprites is indexed by league position, so it needs one entry for each league.
 			this.playerLeagueIcon.SetSprite(this.leagueSprites[leaguePosition]);
-			this.playerLeaguePoints.text = Utils.GetNumber((long)gm.league.LeaguePoints);
+			this.playerLeaguePoints.text = Utils.GetNumber(gm.league.LeaguePoints);
 			
 			var leagueLevel = gm.league.GetLeagueLevel(leaguePosition + 1);
 			this.leagueProgressPoints.text = Utils.GetNumber(leaguePoints) + "/" + Utils.GetNumber(leagueLevel);
