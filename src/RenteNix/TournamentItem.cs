@@ -54,7 +54,7 @@ namespace RenteNix
         private ObscuredBool alreadyPlayed = false;
         private DateTime endTime;
 
-        private MachineInfo machineIfInfo;
+        private MachineInfo machineInfo;
         private BundleDownloader bundleDownloader;
         /// <summary>
         /// Tournaments with a buy-in stop accepting new players this many seconds before they
@@ -117,11 +117,11 @@ namespace RenteNix
             credits = ti.points;
             assetNum = (int)ti.automatId;
             endTime = Utils.TimeStampToDateTime(ti.finish);
-            machineIfInfo = gm.GetMachineInfoByAssetNum((int)ti.automatId);
-            machineIcon.SetSprite(machineIfInfo.homeSpriteName);
-            descText.text = machineIfInfo.name;
+            machineInfo = gm.GetMachineInfoByAssetNum((int)ti.automatId);
+            machineIcon.SetSprite(machineInfo.homeSpriteName);
+            descText.text = machineInfo.name;
             int al = (int)gm.ActualLevel;
-            int ul = machineIfInfo.unlockLevel;
+            int ul = machineInfo.unlockLevel;
             buyInText.SetColor(255, 227, 140, 1.0f);
             // A position above zero means the player has already joined this tournament.
             alreadyPlayed = ti.position > 0;
@@ -176,9 +176,9 @@ namespace RenteNix
             // The download notice is shown only when the player could actually press play.
             if (canPlay)
             {
-                if (machineIfInfo.bundle)
+                if (machineInfo.bundle)
                 {
-                    if (!gm.bundle.IsMachineDownloaded(machineIfInfo))
+                    if (!gm.bundle.IsMachineDownloaded(machineInfo))
                     {
                         bundleInfoText.color = Color.blue;
                         bundleInfoText.text = MonoSingletonPersistent<CTranslation>.Instance.GetText("Tournaments.MachineWillBeDownloaded");
@@ -259,8 +259,8 @@ namespace RenteNix
         {
             // Machines not delivered as a bundle always count as present.
             bool inBundle = true;
-            if (machineIfInfo.bundle)
-                inBundle = gm.bundle.IsMachineDownloaded(machineIfInfo);
+            if (machineInfo.bundle)
+                inBundle = gm.bundle.IsMachineDownloaded(machineInfo);
             if (inBundle)
                 window.ShowWindow(false, PlayWithMachine);
             else
@@ -325,7 +325,7 @@ namespace RenteNix
             {
                 // Marked as downloaded before continuing, so a later WannaPlay goes straight to
                 // play instead of downloading again.
-                gm.bundle.SetMachineToDownloaded(machineIfInfo);
+                gm.bundle.SetMachineToDownloaded(machineInfo);
                 window.ShowWindow(false, PlayWithMachine);
             }
             else

@@ -124,7 +124,7 @@ namespace RenteNix
                 // 0.75.
                 if (caWidth > maxWidth)
                 {
-                    float ch = maxWidth / (float)caWidth;
+                    float ch = maxWidth / caWidth;
                     positionText.transform.localScale = new Vector3(ch, ch, 1.0f);
                 }
                 else
@@ -191,14 +191,14 @@ namespace RenteNix
             if (al)
             {
                 float askAlpha = 1.0f;
-                float BestWayUp = checkUpPos - p;
-                if (BestWayUp <= checkAlphaBorder)
-                    askAlpha = BestWayUp / checkAlphaBorder;
+                float distanceToTop = checkUpPos - p;
+                if (distanceToTop <= checkAlphaBorder)
+                    askAlpha = distanceToTop / checkAlphaBorder;
                 else
                 {
-                    float BestWayDown = p - checkDownPos;
-                    if (BestWayDown <= checkAlphaBorder)
-                        askAlpha = BestWayDown / checkAlphaBorder;
+                    float distanceToBottom = p - checkDownPos;
+                    if (distanceToBottom <= checkAlphaBorder)
+                        askAlpha = distanceToBottom / checkAlphaBorder;
                 }
                 alphaHelper.SetAlpha(askAlpha);
             }

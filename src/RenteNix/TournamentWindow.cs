@@ -222,7 +222,7 @@ namespace RenteNix
             // dummyLeft is at or right of depthMaskLeft.
             float hideX = xStart - xOffset;
             alphaMode = hideX <= dummyLeft.position.x;
-            WantedAlpha = alphaMode ? 0.5f : 1f;
+            WantedAlpha = alphaMode ? playersAlpha : 1f;
             if (alphaMode)
             {
                 alphaHelper.SetAlpha(playersAlpha);
@@ -305,7 +305,7 @@ namespace RenteNix
         {
             if (!alphaMode)
                 return;
-            WantedAlpha = alphaMode ? 0.5f : 1f;
+            WantedAlpha = alphaMode ? playersAlpha : 1f;
             playersInfo.enabled = false;
             moreButton.enabled = false;
             alphaHelper.Hide(PlayersHideDone, 1, playersAlpha, 0.3f);
@@ -472,8 +472,8 @@ namespace RenteNix
 
         void HasWin(bool isOK)
         {
-            Window obj = windows.GetWindowReferenceObject(WindowType.tournamentWinWindow);
-            TournamentWinWindow tourWin = obj.GetComponent<TournamentWinWindow>();
+            Window window = windows.GetWindowReferenceObject(WindowType.tournamentWinWindow);
+            TournamentWinWindow tourWin = window.GetComponent<TournamentWinWindow>();
 
             tourWin.InitWindow(userTournamentPositionInfo, DialogOKAction, !isOK);
             // With isOK false the stored win is zeroed, so DialogOKAction credits nothing.
@@ -482,7 +482,7 @@ namespace RenteNix
 
             windows.ShowWindow(WindowType.tournamentWinWindow, null, null);
             tourWin = null;
-            obj = null;
+            window = null;
         }
 
         void DialogOKAction()
@@ -611,9 +611,9 @@ namespace RenteNix
             for (int i = 0; i < players.Count; i++, aPos++)
             {
                 // Rows past the built list are hidden, so extra items in players stay off.
-                bool wasVisible = i <= (orderedPlayers.Count - 1);
-                players[i].gameObject.SetActive(wasVisible);
-                if (wasVisible)
+                bool visible = i <= (orderedPlayers.Count - 1);
+                players[i].gameObject.SetActive(visible);
+                if (visible)
                 {
                     TournamentUserInfo ui = orderedPlayers[i];
                     // This is a reference comparison: only the entry built above gets the player's
@@ -681,7 +681,7 @@ namespace RenteNix
             if (count == prizeAddedItems.Count)
             {
                 for (int i = 0; i < count; i++, pos++)
-                    prizeAddedItems[i].Refresh(null, null, null, pos, (int)posInfo.prizes[i], null, false);
+                    prizeAddedItems[i].Refresh(null, null, null, pos, posInfo.prizes[i], null, false);
             }
             else
             {
@@ -691,7 +691,7 @@ namespace RenteNix
                 //el primero es el prefab
                 float firstY = 150;
                 float offset = yDf;
-                prizeItem.Refresh(null, null, null, pos, (int)posInfo.prizes[0], null, false);
+                prizeItem.Refresh(null, null, null, pos, posInfo.prizes[0], null, false);
                 prizeAddedItems.Add(prizeItem);
                 pos++;
 
@@ -700,7 +700,7 @@ namespace RenteNix
                     // The template was just deactivated, so clones start inactive until the loop
                     // below activates them.
                     TournamentUserItem tUI = Instantiate(prizeItem);
-                    tUI.Refresh(null, null, null, pos, (int)posInfo.prizes[i], null, false);
+                    tUI.Refresh(null, null, null, pos, posInfo.prizes[i], null, false);
                     tUI.transform.parent = prizeItem.transform.parent;
                     // Clones step down 40 units from y 150: row 1 at 110, row 2 at 70. The
                     // template keeps its authored position.

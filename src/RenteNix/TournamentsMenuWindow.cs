@@ -263,9 +263,9 @@ namespace RenteNix {
 
                 // Scrolling is enabled only for more than 2 rows. The drag range is 2 × 250 = 500,
                 // and more from five rows on, so the last row can reach the second slot.
-                bool liked = tournaments.Count > 2;
-                tournamentsSlide.SetActive(liked);
-                if (liked) {
+                bool scrollable = tournaments.Count > 2;
+                tournamentsSlide.SetActive(scrollable);
+                if (scrollable) {
                     tournamentItems.OnUpdatePosition = UpdateTournamentItemsPositions;
                     tournamentItems.gameObject.SetLocalPositionY(0f);
                     tournamentItems.InitPositionToMax();
@@ -339,9 +339,9 @@ namespace RenteNix {
 
                     // Scrolling is enabled only for more than 8 rows, with a drag range of 8 × 50
                     // = 400.
-                    bool liked = tournaments.Count > 8;
-                    historySlide.SetActive(liked);
-                    if (liked) {
+                    bool scrollable = tournaments.Count > 8;
+                    historySlide.SetActive(scrollable);
+                    if (scrollable) {
                         tournamentHistoryItems.OnUpdatePosition = UpdateTournamentHistoryPositions;
                         tournamentHistoryItems.gameObject.SetLocalPositionY(0f);
                         tournamentHistoryItems.InitPositionToMax();

@@ -67,11 +67,11 @@ namespace RenteNix
             timeLimit = xel.ChildIntValue("timeLimit", 5);
 
 
-            var userListParentNode = xel.Element("usersUp");
-            if (userListParentNode != null)
+            var usersUpNode = xel.Element("usersUp");
+            if (usersUpNode != null)
             {
                 // подгружаем юзеров на два три места сверху
-                var userNodes = userListParentNode.Elements("user");
+                var userNodes = usersUpNode.Elements("user");
                 foreach (var userNode in userNodes)
                 {
                     var userInfo = new TournamentUserInfo(userNode);
@@ -80,10 +80,10 @@ namespace RenteNix
             }
 
             // подгружаем юзеров на два три места снизу
-            var userListParentNode2 = xel.Element("usersDown");
-            if (userListParentNode2 != null)
+            var usersDownNode = xel.Element("usersDown");
+            if (usersDownNode != null)
             {
-                var userNodes = userListParentNode2.Elements("user");
+                var userNodes = usersDownNode.Elements("user");
                 foreach (var userNode in userNodes)
                 {
                     var userInfo = new TournamentUserInfo(userNode);
@@ -92,10 +92,10 @@ namespace RenteNix
             }
 
             // подгружаем юзеров на Топ3 позиции
-            var userListParentNode3 = xel.Element("top3Users");
-            if (userListParentNode3 != null)
+            var top3UsersNode = xel.Element("top3Users");
+            if (top3UsersNode != null)
             {
-                var userNodes = userListParentNode3.Elements("user");
+                var userNodes = top3UsersNode.Elements("user");
                 foreach (var userNode in userNodes)
                 {
                     var userInfo = new TournamentUserInfo(userNode);
@@ -106,14 +106,13 @@ namespace RenteNix
 
             // Each "prize" element adds its "win" child, or 0 if that child is missing. The XML
             // order is kept, so the index follows prize order.
-            var userListParentNode4 = xel.Element("allPrizes");
-            if (userListParentNode4 != null)
+            var allPrizesNode = xel.Element("allPrizes");
+            if (allPrizesNode != null)
             {
-                var userNodes = userListParentNode4.Elements("prize");
-                foreach (var userNode in userNodes)
+                var prizeNodes = allPrizesNode.Elements("prize");
+                foreach (var prizeNode in prizeNodes)
                 {
-                    var win = userNode.ChildIntValue("win", 0);
-                    prizes.Add(win);
+                    prizes.Add(prizeNode.ChildIntValue("win", 0));
                 }
             }
         }

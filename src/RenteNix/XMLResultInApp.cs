@@ -16,7 +16,6 @@ namespace RenteNix
     {
         public XMLResultInApp(string ctext) : base(ctext)
         {
-            return;
         }
 
 

@@ -15,7 +15,6 @@ namespace RenteNix
     {
         public XMLResultTournamentWin(string ctext) : base(ctext)
         {
-            return;
         }
 
         public ObscuredInt position { get; private set; }

@@ -10,7 +10,6 @@ namespace RenteNix
     {
         public XMLResultUserTournamentPosition(string ctext) : base(ctext)
         {
-            return;
         }
 
 

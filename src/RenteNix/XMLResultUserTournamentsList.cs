@@ -14,7 +14,6 @@ namespace RenteNix
 
         public XMLResultUserTournamentsList(string ctext) : base(ctext)
         {
-            return;
         }
 
         /// <summary>
