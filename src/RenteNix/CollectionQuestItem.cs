@@ -129,11 +129,11 @@ namespace RenteNix
 
             // The first `collected` icons show the machine's collected sprite and the rest show
             // the background. For example, 2 collected with 5 icons gives 2 filled and 3 empty.
-            int ii = cq.collected;
+            int collected = cq.collected;
             int index = 0;
             foreach(tk2dSprite spr in icons)
             {
-                spr.SetSprite( index >= ii ? "CollBg" : "collect_mini" + cq.machineAsset);
+                spr.SetSprite( index >= collected ? "CollBg" : "collect_mini" + cq.machineAsset);
                 index++;
             }
         }
@@ -147,14 +147,14 @@ namespace RenteNix
             cq.SetDone();
             ShowWinEffect (coins.transform.position);
             gm.IncActualCredits(actualReward);
-            SolvoTix.MonoSingletonPersistent<UserActions>.Instance.LogAction (UserActions.UserAction.BONUS_GET, 2, actualReward);
+            SolvoTix.MonoSingletonPersistent<UserActions>.Instance.LogAction (UserActions.UserAction.BONUS_GET, (int)UserActions.BonusType.COLLECTION_QUEST, actualReward);
             questWindow.RafreshTabsInfo ();
             Refresh();
         }
 
         public void ShowWinEffect(Vector3 pos)
         {
-            var obj = (GameObject)Instantiate(CFX_EffectPrefab);
+            var obj = Instantiate(CFX_EffectPrefab);
             obj.transform.parent = gameObject.transform;
             obj.transform.rotation = Quaternion.identity;
             obj.transform.Rotate(0, 180, 0);

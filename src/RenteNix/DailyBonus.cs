@@ -122,7 +122,6 @@ namespace RenteNix
 			int betsCount = 8;
 			var parent = bet.transform.parent;
 			float belz = bet.transform.localPosition.z;
-			int machineLevel = (int) gm.ActualLevel;
 			allBets.Clear();
 			betsInWhell.Clear();
 			// Example: maxBet 40 gives wheel values 4, 3, 2 and 2.
@@ -187,9 +186,9 @@ namespace RenteNix
 				// bonusGamesToChoose.
 				if (bundleBonuses.Count > 0)
 				{
-					int index = bundleBonuses.RandomItemAndRemove();
+					int assetNum = bundleBonuses.RandomItemAndRemove();
 					bonusGamesToChoose.Add(bg);
-					bg.SetSprite(true, index);
+					bg.SetSprite(true, assetNum);
 				}
 				else
 				{
@@ -336,29 +335,29 @@ namespace RenteNix
 			wheelBack.StopEffect();
 			// The upper bound is exclusive, so there are 10 to 29 jumps.
 			int jumpCount = UnityEngine.Random.Range(10, 30);
-			int i1 = 0;
+			int jump = 0;
 			float wait = 0.2f;
 			int speedUp = 6;
 			int j;
 			bonusGameIndex = 0;
 			int prev;
-			while (i1 < jumpCount)
+			while (jump < jumpCount)
 			{
-				// Modulo by Count needs at least one game in the list. For i1 = 0 this is -1 in
-				// C#, which is why it is used only when i1 > 0.
-				prev = (i1 - 1) % bonusGamesToChoose.Count;
-				bonusGameIndex = i1 % bonusGamesToChoose.Count;
-				if (i1 > 0)
+				// Modulo by Count needs at least one game in the list. For jump = 0 this is -1 in
+				// C#, which is why it is used only when jump > 0.
+				prev = (jump - 1) % bonusGamesToChoose.Count;
+				bonusGameIndex = jump % bonusGamesToChoose.Count;
+				if (jump > 0)
 				{
 					bonusGamesToChoose[prev].ActivateRam(false);
 				}
 				bonusGamesToChoose[bonusGameIndex].ActivateRam(true);
 				wheelAudioAction.PlayClip("slotStop");
-				i1++;
+				jump++;
 				// The last six jumps slow down from 0.26 s to 0.56 s per step.
-				if (jumpCount - i1 < speedUp)
+				if (jumpCount - jump < speedUp)
 				{
-					wait = 0.2f + ((speedUp - (jumpCount - i1))*0.06f);
+					wait = 0.2f + ((speedUp - (jumpCount - jump))*0.06f);
 				}
 				yield return new WaitForSeconds(wait);
 			}
@@ -386,9 +385,8 @@ namespace RenteNix
 		private void StartBonusGame()
 		{
 			// Uses the index left by StartSelectBonusGame.
-			int bonusGameIndex1 = bonusGamesToChoose[bonusGameIndex].BonusGameId;
 			GameManagerStatics.dailyBonusLoadBonusGame = true;
-			homeController.LoadMachineByAssetNumber(bonusGameIndex1, false);
+			homeController.LoadMachineByAssetNumber(bonusGamesToChoose[bonusGameIndex].BonusGameId, false);
 		}
 
 		private void ShowWinEffect(Vector3 pos, System.Action OnEnd)

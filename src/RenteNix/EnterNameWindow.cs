@@ -296,7 +296,7 @@ namespace RenteNix
 		/// </summary>
 		private void ShowWinEffect (Vector3 pos, Action OnEnd)
 		{
-			GameObject go = (GameObject) GameObject.Instantiate(CFX_EffectPrefab);
+			GameObject go = GameObject.Instantiate(CFX_EffectPrefab);
 			go.transform.parent = this.gameObject.transform;
 			go.transform.position = pos;
 			go.transform.rotation = Quaternion.identity;

@@ -392,7 +392,7 @@ namespace RenteNix
 		
 		private void ShowWinEffect (Vector3 pos, float zDiff = -2f)
 		{
-			GameObject go = (GameObject) GameObject.Instantiate(CFX_EffectPrefab);
+			GameObject go = GameObject.Instantiate(CFX_EffectPrefab);
 			go.transform.parent = this.gameObject.transform;  
 			go.transform.rotation = Quaternion.identity;
 			go.transform.Rotate(0f, 180f, 0f);

@@ -132,8 +132,7 @@ namespace RenteNix
         {
             var quest = collectionQuests[assNum];
 
-            int cc = quest.collected;
-            if (cc < quest.needed)
+            if (quest.collected < quest.needed)
             {
                 quest.collected += 1;
             }

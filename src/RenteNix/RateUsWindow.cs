@@ -40,7 +40,6 @@ public class RateUsWindow : Window {
 			Assert.IsAssigned(remindButton);
 		}
 		if (rateType == RateUsType.fun) {
-			System.DateTime t = gm.LastRateHavingFunTime;
 			Assert.IsAssigned(CFX_EffectPrefab);
 			Assert.IsAssigned(shareGroup);
 			Assert.IsAssigned(shareButton);
@@ -241,7 +240,7 @@ public class RateUsWindow : Window {
 	}
 
 	void ShowWinEffect(Vector3 pos, System.Action OnEnd) {
-		GameObject effect = (GameObject)Instantiate(CFX_EffectPrefab);
+		GameObject effect = Instantiate(CFX_EffectPrefab);
 		effect.transform.parent = gameObject.transform;
 		effect.transform.position = pos;
 		effect.transform.rotation = Quaternion.identity;

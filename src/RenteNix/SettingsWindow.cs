@@ -105,7 +105,7 @@ namespace RenteNix {
 
                 // The collider is added after the sprite so that tk2dUIItem has a collider sized
                 // to the flag to receive clicks.
-                BoxCollider boxCollider = go.AddComponent<BoxCollider>();
+                go.AddComponent<BoxCollider>();
                 tk2dUIItem uitem = go.AddComponent<tk2dUIItem>();
                 // Each handler keeps its own language and its own highlight from this iteration.
                 string languageToChange = lang;

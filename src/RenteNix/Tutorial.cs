@@ -183,11 +183,11 @@ namespace RenteNix
             switch (mode)
             {
                 case TutorialMode.game:
-                    foreach (GameObject go1 in gameItems)
+                    foreach (GameObject item in gameItems)
                     {
-                        if (go1.tag == ti.id)
+                        if (item.tag == ti.id)
                         {
-                            go = go1;
+                            go = item;
                             break;
                         }
                     }
@@ -209,19 +209,19 @@ namespace RenteNix
         /// </summary>
         private void InitArrow(int dir)
         {
-            Vector3 vec = Vector3.one;
-            Quaternion quadro = Quaternion.identity;
+            Vector3 scale = Vector3.one;
+            Quaternion rotation = Quaternion.identity;
             switch (dir)
             {
                 case 1:
-                    vec = new Vector3(1.0f, -1.0f, 1.0f);
+                    scale = new Vector3(1.0f, -1.0f, 1.0f);
                     break;
                 case -2:
-                    quadro = Quaternion.Euler(0, 0, -90);
+                    rotation = Quaternion.Euler(0, 0, -90);
                     break;
             }
-            arrow.transform.rotation = quadro;
-            arrow.transform.localScale = vec;
+            arrow.transform.rotation = rotation;
+            arrow.transform.localScale = scale;
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace RenteNix
             Vector3 pos = tgo.transform.position;
             // The spotlight centres on the target itself. Only the arrow gets the xDiff/yDiff
             // offset.
-            Vector3 diff = pos;
+            Vector3 spotlightPos = pos;
             pos.x += ti.xDiff;
             pos.y += ti.yDiff;
             pos.z = -6.0f;
@@ -325,8 +325,8 @@ namespace RenteNix
                     queen.Show(null, 0.6f);
                 }
                 // Keeps the spotlight's own depth while it moves to the new target.
-                diff.z = spotlight.transform.position.z;
-                LeanTween.move(spotlight, diff, animTime).setEase(LeanTweenType.easeInOutQuad);
+                spotlightPos.z = spotlight.transform.position.z;
+                LeanTween.move(spotlight, spotlightPos, animTime).setEase(LeanTweenType.easeInOutQuad);
             }
             else
             {
@@ -337,7 +337,7 @@ namespace RenteNix
                 InitArrow(ti.dir);
                 arrow.gameObject.transform.position = pos;
                 arrow.Show(StartArrowHighlight, 0.6f);
-                spotlight.transform.position = diff;
+                spotlight.transform.position = spotlightPos;
                 spotlight.SetLocalPositionZ(0.0f);
                 spotlight.Activate();
                 queen.gameObject.SetLocalPositionY(ti.qyDiff);
