@@ -23,7 +23,7 @@ namespace RenteNix
 			float y = RowStep * (gm.store.items.Count - 1) / 2;
 			foreach (var item in gm.store.items)
 			{
-				var row = (CoinStoreItem)Instantiate(itemPrefab, transform);
+				var row = Instantiate(itemPrefab, transform);
 				row.name = item.id;
 				row.transform.localPosition = new Vector3(0, y, 0);
 				row.Set(item);

@@ -46,7 +46,7 @@ namespace RenteNix
 			switch (mode)
 			{
 				case HighlightMode.rotate:
-					tween = Loop(a => t.localEulerAngles = baseAngles + new Vector3(0, 0, a), 0, -360, 2f).setRepeat(-1);
+					tween = Tween(a => t.localEulerAngles = baseAngles + new Vector3(0, 0, a), 0, -360, 2f).setRepeat(-1);
 					break;
 				case HighlightMode.upDown:
 					tween = PingPong(a => t.localPosition = basePosition + new Vector3(0, a, 0), v, 0.5f);
@@ -65,7 +65,7 @@ namespace RenteNix
 					break;
 				case HighlightMode.highlight:
 					// One flash, then it ends by itself.
-					tween = Loop(a => t.localScale = baseScale * (1 + a), 0, v, 0.2f).setLoopPingPong(1).setOnComplete(() =>
+					tween = Tween(a => t.localScale = baseScale * (1 + a), 0, v, 0.2f).setLoopPingPong(1).setOnComplete(() =>
 					{
 						tweenId = -1;
 						Restore();
@@ -96,14 +96,14 @@ namespace RenteNix
 			SetColor(baseColor);
 		}
 
-		private LTDescr Loop(Action<float> apply, float from, float to, float time)
+		private LTDescr Tween(Action<float> apply, float from, float to, float time)
 		{
 			return LeanTween.value(gameObject, apply, from, to, time);
 		}
 
 		private LTDescr PingPong(Action<float> apply, float amount, float time)
 		{
-			return Loop(apply, 0, amount, time).setEase(LeanTweenType.easeInOutQuad).setLoopPingPong();
+			return Tween(apply, 0, amount, time).setEase(LeanTweenType.easeInOutQuad).setLoopPingPong();
 		}
 
 		private void SetColor(Color c)

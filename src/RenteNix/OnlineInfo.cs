@@ -2,7 +2,7 @@ using System.Xml.Linq;
 
 namespace RenteNix
 {
-	// What the server said about the player at the last hit (PROTOCOL /hit), kept in Storage.
+	// What the server said about the player at the last hit (the /hit request), kept in Storage.
 	public class OnlineInfo : IXmlInfo
 	{
 		public string UserId { get { return Storage.GetString("online_uid", string.Empty); } set { Storage.SetString("online_uid", value); } }
