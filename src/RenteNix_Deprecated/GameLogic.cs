@@ -215,9 +215,7 @@ namespace RenteNix_Deprecated {
       long available = ActualCredits - CoinsPurchased;
       if (available < 0) available = 0;
 
-      long valueX = available / MinBetToUse;
-
-      return valueX;
+      return available / MinBetToUse;
     }
 
     #region XML and Defaults function
@@ -249,8 +247,6 @@ namespace RenteNix_Deprecated {
     float CalculationScaleProb(float defProb, float lowerLimitForChanceScatter = 0.35f) {
       // :DDDD NORMALIZATION HAHAHA
 
-      float newProb = 0f;
-
       int oldMinBet = (int)gm.GetOldMaxBetForLevel(gm.ActualLevel);
 
       int MinBetToUse = oldMinBet;
@@ -260,9 +256,7 @@ namespace RenteNix_Deprecated {
       float tmpNormalization = Mathf.Sin(Mathf.PI * tmpX / 180);
       if (tmpNormalization < lowerLimitForChanceScatter) tmpNormalization = lowerLimitForChanceScatter;
 
-      newProb = defProb * tmpNormalization;
-
-      return newProb;
+      return defProb * tmpNormalization;
     }
 
     /// <summary>
@@ -391,9 +385,8 @@ namespace RenteNix_Deprecated {
         SetDiffLogicGame(1.0f);
 
         // :DDDD Special difficultess for poor players
-        int[] arrValue = new int[8];
         // follow GameManager
-        int[] actualList = new int[] {
+        int[] arrValue = new int[] {
           25,
           35,
           45,
@@ -403,7 +396,6 @@ namespace RenteNix_Deprecated {
           85,
           240,
         };
-        arrValue = actualList;
 
         // Thresholds ascend and each check overrides the previous one, so the highest exceeded
         // threshold decides. valueX 70 passes 65 and gives 0.8; 25 or less keeps the 1.0 set
@@ -548,12 +540,11 @@ namespace RenteNix_Deprecated {
           if (CoinsPurchased < 0) CoinsPurchased = 0;
         }
 
-        int mhowShown = (int)gm.globalStats.GetStat(GlobalStatsConstants.BONUS_GAME_SHOWN);
-        int megaWinsSpins = (int)gm.globalStats.GetStat(GlobalStatsConstants.MYSTERY_WIN);
-        int m_Spins = (int)gm.globalStats.GetStat(GlobalStatsConstants.SPINS);
+        int bonusGameShown = (int)gm.globalStats.GetStat(GlobalStatsConstants.BONUS_GAME_SHOWN);
+        int spins = (int)gm.globalStats.GetStat(GlobalStatsConstants.SPINS);
 
         // first win pattern
-        if (m_Spins == 2) {
+        if (spins == 2) {
           // Integer Range excludes the upper bound, so the pick is 4 or 5 with equal chance.
           int[] avaialblePatterns = new int[] { 4, 5 }; //RANDOMNIZED IN XML 20.8.2019 4 or 5
           wannaWinPatternId = avaialblePatterns[UnityEngine.Random.Range(0, avaialblePatterns.Length)];
@@ -561,13 +552,13 @@ namespace RenteNix_Deprecated {
         }
 
         // first bonus game
-        if (m_Spins == 6 && mhowShown == 0) { //od druhej bonusovky bude menej casta 8.9.2019
+        if (spins == 6 && bonusGameShown == 0) { //od druhej bonusovky bude menej casta 8.9.2019
           // These only raise the flags; they are never cleared in this class.
           wannaBonusGame = true;
         }
 
         // bonus game on lvl 2 16.8.2019
-        if ((int)ActualLevel == 5 && mhowShown == 1) {
+        if ((int)ActualLevel == 5 && bonusGameShown == 1) {
           wannaBonusGame = true;
         }
 
@@ -599,7 +590,7 @@ namespace RenteNix_Deprecated {
       int oldMinBet = (int)gm.GetOldMaxBetForLevel(gm.ActualLevel);
 
       // Save how much bet to calculate the lucky or bad player
-      int mMinBetToUse = (int)oldMinBet;
+      int mMinBetToUse = oldMinBet;
 
       // Small bets count down by 1, large bets up by 2, others up by 1; the balance decides the
       // lucky or bad mode.
@@ -665,21 +656,21 @@ namespace RenteNix_Deprecated {
     /// </summary>
     /// <returns>The collection item prob.</returns>
     float GetCollectionItemProb() {
-      float collectionProbInXML;
+      float collected;
       float defaultProb;
       int collectionNeed;
-      float collectionQuests;
+      float collectionProb;
 
-      collectionQuests = gm.quests.collectionQuests[gm.machineInfo.assetNum].probability;
+      collectionProb = gm.quests.collectionQuests[gm.machineInfo.assetNum].probability;
       collectionNeed = gm.quests.collectionQuests[gm.machineInfo.assetNum].needed;
-      collectionProbInXML = gm.quests.collectionQuests[gm.machineInfo.assetNum].collected;
+      collected = gm.quests.collectionQuests[gm.machineInfo.assetNum].collected;
 
       // This reduces to the collected count, and the progress passed below is that count times 10:
       // 5 collected gives 50, which leaves the probability unchanged.
-      int curCollected = collectionNeed - (collectionNeed - (int)collectionProbInXML);
+      int curCollected = collectionNeed - (collectionNeed - (int)collected);
 
-      defaultProb = CalculationScaleProb(collectionQuests, 0.1f);
-      defaultProb = CalculationScaleProbProgress(defaultProb, ((int)(collectionNeed) - ((int)(collectionNeed) - curCollected)) * 10, 0.01f);
+      defaultProb = CalculationScaleProb(collectionProb, 0.1f);
+      defaultProb = CalculationScaleProbProgress(defaultProb, (collectionNeed - (collectionNeed - curCollected)) * 10, 0.01f);
 
       return defaultProb;
     }
@@ -734,8 +725,7 @@ namespace RenteNix_Deprecated {
       if (spins > 1000)
         return false;
 
-      int fw = gm.ForcedWins;
-      if (fw >= 3)
+      if (gm.ForcedWins >= 3)
         return false;
       long diff = (long)gm.ActualCredits - (int)gm.ActualBet;
       if (diff >= gm.ActualMaxBet * 3)
