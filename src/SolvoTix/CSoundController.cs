@@ -192,11 +192,11 @@ namespace SolvoTix
 			}
 
 			music = new List<CMusicObject>();
-			foreach (CMusicObject obj in musicObjects)
+			foreach (CMusicObject musicObject in musicObjects)
 			{
-				if (obj.tag == pTag)
+				if (musicObject.tag == pTag)
 				{
-					music.Add(obj);
+					music.Add(musicObject);
 				}
 			}
 			musicByTag.Add(pTag, music);
@@ -228,16 +228,16 @@ namespace SolvoTix
 				}
 			}
 
-			CSoundObject temp = PrivateSoundObjectListTryGetValue(pSoundName);
+			CSoundObject sourceSoundObject = PrivateSoundObjectListTryGetValue(pSoundName);
 
-			if (temp == null)
+			if (sourceSoundObject == null)
 			{
 				return null;
 			}
 
 			// The handle's AudioSource is added to pGameObject, so its sound follows that object.
 			CSoundHandle handle = pGameObject.AddComponent<CSoundHandle>();
-			handle.Init(temp);
+			handle.Init(sourceSoundObject);
 			soundEffectsLiveObjects.Add(handle);
 
 			return handle;
@@ -284,9 +284,7 @@ namespace SolvoTix
 				// Without an object, the handle lives on the controller itself.
 				pGameObject = gameObject;
 			}
-			CSoundHandle handle = GetHandle(pSoundName, pGameObject);
-
-			return handle;
+			return GetHandle(pSoundName, pGameObject);
 		}
 
 		public CSoundHandle PlaySoundGO(string pSoundName, GameObject pGameObject, bool pLoop = false, float pDelay = 0.0f)
@@ -502,9 +500,9 @@ namespace SolvoTix
 				return;
 			}
 
-			foreach (CMusicObject obj in music)
+			foreach (CMusicObject musicObject in music)
 			{
-				ToggleSoundObjectActive(obj, false, pDelay);
+				ToggleSoundObjectActive(musicObject, false, pDelay);
 			}
 		}
 

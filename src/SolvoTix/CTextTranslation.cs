@@ -57,9 +57,7 @@ namespace SolvoTix
 			if(text == null)
 				return;
 
-			if(trans.GetTextShowModifier(this.key,out showModifier))
-			{
-			}
+			trans.GetTextShowModifier(this.key,out showModifier);
 
 			this.SetText(text);
 		}

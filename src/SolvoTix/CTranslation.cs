@@ -174,7 +174,7 @@ namespace SolvoTix
 
 		public List<string> GetSuppotedLanguages()
 		{
-			List<string> s = new List<string>();
+			List<string> languages = new List<string>();
 			// Each line of the build file, empty ones included, becomes one entry. Returns null,
 			// not an empty list, when the file is missing.
 			var asset = Resources.Load<TextAsset>("Localizations/build");
@@ -187,11 +187,11 @@ namespace SolvoTix
 
 				while((line = reader.ReadLine()) != null)
 				{
-					s.Add(line);
+					languages.Add(line);
 				}
 			}
 
-			return s;
+			return languages;
 		}
 		
 		protected override void OnDestroy()

@@ -30,7 +30,7 @@ namespace SolvoTix.Sound
 		{
 			if (gameObject.GetComponent<T>() != null)
 			{
-				componentObject = (object)gameObject.GetComponent<T>() as UnityEngine.Object;
+				componentObject = gameObject.GetComponent<T>() as UnityEngine.Object;
 				componentType = gameObject.GetComponent<T>().GetType();
 				return true;
 			}
